@@ -100,7 +100,12 @@ internal class AviatorClass
                 break;
 
             default:
-                System.Diagnostics.Process.Start(URL);
+                // Mono's shell execute finds xdg-open for a URL but never runs it, so on Linux the
+                // default browser is opened through xdg-open by name.
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    System.Diagnostics.Process.Start("xdg-open", URL);
+                else
+                    System.Diagnostics.Process.Start(URL);
                 break;
         }
         
@@ -121,9 +126,12 @@ internal class AviatorClass
     private void showContextMenu()
     {
         // NotifyIcon exposes no public way to open its menu, so the non-public method is called by
-        // reflection.
+        // reflection; Mono's NotifyIcon lacks it, so there the menu is shown at the mouse.
         MethodInfo miShow = typeof(NotifyIcon).GetMethod("ShowContextMenu", BindingFlags.Instance | BindingFlags.NonPublic);
-        miShow.Invoke(notifyIcon1, null);
+        if (miShow != null)
+            miShow.Invoke(notifyIcon1, null);
+        else
+            notifyIcon1.ContextMenuStrip.Show(Control.MousePosition);
     }
 
    
@@ -146,7 +154,7 @@ internal class AviatorClass
 
     private void runTheServer()
     {
-        string path = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase.Substring(8));
+        string path = Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
         string executable = Path.Combine(path, @"Server\AviatorServer.exe");
         if (executable != "")
         {

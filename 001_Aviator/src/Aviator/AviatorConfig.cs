@@ -765,7 +765,7 @@ namespace Aviator
                 {
 
                     sql = "CREATE TABLE IF NOT EXISTS 'fpl' ( 'Id' INTEGER NOT NULL PRIMARY KEY AUTOINCREMENT UNIQUE, 'filename' TEXT, 'departure ' TEXT, 'destination ' TEXT, 'description' TEXT, 'notes' TEXT, 'version' INTEGER, 'position' INTEGER, 'location'\tINTEGER )";
-                    db.Database.ExecuteSqlCommand(sql);
+                    db.Database.ExecuteSqlRaw(sql);
 
                     AviatorLogger.Log("Database upgraded to 1", "INFO");
                     setSetting("DATABASE", "VERSION", "1");

@@ -24,7 +24,7 @@ namespace Aviator
             if (!AviatorConfig.versionPro){
                 // Setting a result here short-circuits the request, so the action never runs in
                 // the basic edition.
-                context.Result = new RedirectToActionResult("Index", "Error", new { error = 2 });
+                context.Result = new RedirectToActionResult("Index", "Error", new { id = 2 });
             }
         }
     }

@@ -193,9 +193,9 @@ namespace Aviator
                         AviatorLogger.performBackup(); //backup DB
 
                         AviatorLogger.Log("Clearing current earth_nav table...", "INFO");
-                        context.Database.ExecuteSqlCommand("DELETE FROM earth_nav;");
+                        context.Database.ExecuteSqlRaw("DELETE FROM earth_nav;");
                         AviatorLogger.Log("Clearing current airports table...", "INFO");
-                        context.Database.ExecuteSqlCommand("DELETE FROM airports;");
+                        context.Database.ExecuteSqlRaw("DELETE FROM airports;");
                         context.SaveChanges();
                         AviatorLogger.Log("Clearing done.", "INFO");
                     }
@@ -204,9 +204,7 @@ namespace Aviator
                     // files are not read.
                     if (context.EarthNav.Count() == 0)
                     {
-                        // This path uses backslashes and is not built with Path.Combine parts,
-                        // unlike the paths elsewhere in this class.
-                        string fileName = Path.Combine(xplane_path, "Resources\\default data\\earth_nav.dat");
+                        string fileName = Path.Combine(xplane_path, "Resources", "default data", "earth_nav.dat");
                         if (File.Exists(fileName))
                         {
                             Import_Earth_Nav(fileName);
@@ -218,7 +216,7 @@ namespace Aviator
                     }
                     if (context.Airports.Count() == 0)
                     {
-                        string fileName = Path.Combine(xplane_path, "Resources\\default scenery\\default apt dat\\Earth nav data\\apt.dat");
+                        string fileName = Path.Combine(xplane_path, "Resources", "default scenery", "default apt dat", "Earth nav data", "apt.dat");
                         if (File.Exists(fileName))
                         {
                             Import_apt_dat(fileName);
@@ -287,8 +285,8 @@ namespace Aviator
             {
                 // Clearing sqlite_sequence resets the AUTOINCREMENT counter, so the reimported
                 // rows get ids starting from 1 again.
-                ExternalDataContext.Database.ExecuteSqlCommand("delete from earth_nav");
-                ExternalDataContext.Database.ExecuteSqlCommand("delete from sqlite_sequence where name = 'earth_nav'");
+                ExternalDataContext.Database.ExecuteSqlRaw("delete from earth_nav");
+                ExternalDataContext.Database.ExecuteSqlRaw("delete from sqlite_sequence where name = 'earth_nav'");
                 ExternalDataContext.SaveChanges();
             }
 
@@ -383,10 +381,10 @@ namespace Aviator
             string line;
             using (aviatorContext ExternalDataContext = new aviatorContext())
             {
-                ExternalDataContext.Database.ExecuteSqlCommand("delete from airports");
-                ExternalDataContext.Database.ExecuteSqlCommand("delete from sqlite_sequence where name = 'airports'");
-                ExternalDataContext.Database.ExecuteSqlCommand("delete from runways");
-                ExternalDataContext.Database.ExecuteSqlCommand("delete from sqlite_sequence where name = 'runways'");
+                ExternalDataContext.Database.ExecuteSqlRaw("delete from airports");
+                ExternalDataContext.Database.ExecuteSqlRaw("delete from sqlite_sequence where name = 'airports'");
+                ExternalDataContext.Database.ExecuteSqlRaw("delete from runways");
+                ExternalDataContext.Database.ExecuteSqlRaw("delete from sqlite_sequence where name = 'runways'");
                 ExternalDataContext.SaveChanges();
             }
 
@@ -1135,11 +1133,11 @@ namespace Aviator
                             // Squared degree distance, no square root, so "distance < 0.1" means
                             // within about 0.316 degrees on each combined axis; for example 0.2
                             // lat and 0.2 lon off gives 0.08 and matches. The {0}, {1}, {2}
-                            // placeholders are passed to FromSql as parameters, not spliced into
+                            // placeholders are passed to FromSqlRaw as parameters, not spliced into
                             // the text, and the nearest match wins because of "order by distance
                             // limit 1".
                             string query = "SELECT ((latitude - {0})*(latitude - {0})) + ((longitude - {1})*(longitude - {1})) as distance, * FROM earth_nav where identifier = {2} and distance < 0.1 order by distance limit 1";
-                            waypoint.metadata = ExternalDataContext.EarthNav.FromSql(query, latitude, longitude, identifier).FirstOrDefault();
+                            waypoint.metadata = ExternalDataContext.EarthNav.FromSqlRaw(query, latitude, longitude, identifier).FirstOrDefault();
                         }
                         break;
                     default:

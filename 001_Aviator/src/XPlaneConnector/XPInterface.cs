@@ -9,6 +9,7 @@ using System.Threading;
 using Aviator;
 using Aviator.Models;
 using Newtonsoft.Json;
+using Microsoft.EntityFrameworkCore;
 
 namespace XPlaneConnector
 {
@@ -577,7 +578,7 @@ namespace XPlaneConnector
                 Aircraft ap = context.Aircraft.First(a => a.Id == acf_id);
 
                 // Extract plane file with folder 
-                int filePos = (ap.AcfFile.IndexOf(@"\Aircraft\") + 1);
+                int filePos = (ap.AcfFile.IndexOf(System.IO.Path.DirectorySeparatorChar + "Aircraft" + System.IO.Path.DirectorySeparatorChar) + 1);
                 int fileLength = ap.AcfFile.Length - filePos;
                 string final_file = ap.AcfFile.Substring(filePos, fileLength);
 
@@ -695,7 +696,7 @@ namespace XPlaneConnector
                 // means within about 0.447 degrees, e.g. offsets of 0.3 and 0.3 give 0.18 and
                 // match. Only the nearest row is returned.
                 string selAirp = "SELECT ((latitude - {0})*(latitude - {0})) + ((longitude - {1})*(longitude - {1})) as distance, * FROM airports where distance < 0.2 order by distance limit 1";
-                Airports arp = context.Airports.FromSql(selAirp, lat, lon).FirstOrDefault();
+                Airports arp = context.Airports.FromSqlRaw(selAirp, lat, lon).FirstOrDefault();
 
                 // With no airport in range, currentAirport stays empty, so the lookup is retried
                 // on the next ICAO or tail-number sample.
@@ -1046,7 +1047,7 @@ namespace XPlaneConnector
                 // Uses the same squared-degree threshold of 0.2 as the airport lookup. A runway
                 // qualifies if either end is in range, and rows are ordered by their nearer end.
                 string selectRwSql = "SELECT ((latitudeA - {0})*(latitudeA - {0})) + ((longitudeA - {1})*(longitudeA - {1})) as distanceA,((latitudeB - {0}) * (latitudeB - {0})) + ((longitudeB - {1}) * (longitudeB - {1})) as distanceB, * FROM runways where distanceA < 0.2 or distanceB < 0.2 order by CASE WHEN distanceA < distanceB THEN distanceA ELSE distanceB END limit 1";
-                Runways ry = context.Runways.FromSql(selectRwSql, lat, lon).FirstOrDefault();
+                Runways ry = context.Runways.FromSqlRaw(selectRwSql, lat, lon).FirstOrDefault();
 
                 if (ry != null)
                 {

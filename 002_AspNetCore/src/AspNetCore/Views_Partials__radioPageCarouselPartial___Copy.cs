@@ -10,7 +10,7 @@ using AviatorServer;
 
 #line default
 #line hidden
-using AviatorServer.Models;
+using Aviator.Models;
 
 #line default
 #line hidden
@@ -38,7 +38,6 @@ using DevExtreme.AspNet.Mvc;
 #line default
 #line hidden
     using Microsoft.AspNetCore.Http;
-using ReflectionIT.Mvc.Paging;
 
 #line default
 #line hidden

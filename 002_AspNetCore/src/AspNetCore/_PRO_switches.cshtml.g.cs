@@ -15,7 +15,6 @@ namespace AspNetCore
     #line default
     #line hidden
     #line 2 "D:\Xamarin\XPlane\aviatorserver-aircraft7\AviatorServer\Views\_ViewImports.cshtml"
-    using AviatorServer.Extensions;
 
     #line default
     #line hidden
@@ -439,19 +438,19 @@ namespace AspNetCore
 ");
         }
         #pragma warning restore 1998
-        [global::Microsoft.AspNetCore.Razor.Runtime.TagHelpers.HtmlAttributeNotBoundAttribute]
+        [global::Microsoft.AspNetCore.Razor.TagHelpers.HtmlAttributeNotBoundAttribute]
         [global::Microsoft.AspNetCore.Mvc.Razor.Internal.RazorInjectAttribute]
         public Microsoft.AspNetCore.Mvc.ViewFeatures.IModelExpressionProvider ModelExpressionProvider { get; private set; }
-        [global::Microsoft.AspNetCore.Razor.Runtime.TagHelpers.HtmlAttributeNotBoundAttribute]
+        [global::Microsoft.AspNetCore.Razor.TagHelpers.HtmlAttributeNotBoundAttribute]
         [global::Microsoft.AspNetCore.Mvc.Razor.Internal.RazorInjectAttribute]
         public Microsoft.AspNetCore.Mvc.IUrlHelper Url { get; private set; }
-        [global::Microsoft.AspNetCore.Razor.Runtime.TagHelpers.HtmlAttributeNotBoundAttribute]
+        [global::Microsoft.AspNetCore.Razor.TagHelpers.HtmlAttributeNotBoundAttribute]
         [global::Microsoft.AspNetCore.Mvc.Razor.Internal.RazorInjectAttribute]
         public Microsoft.AspNetCore.Mvc.IViewComponentHelper Component { get; private set; }
-        [global::Microsoft.AspNetCore.Razor.Runtime.TagHelpers.HtmlAttributeNotBoundAttribute]
+        [global::Microsoft.AspNetCore.Razor.TagHelpers.HtmlAttributeNotBoundAttribute]
         [global::Microsoft.AspNetCore.Mvc.Razor.Internal.RazorInjectAttribute]
         public Microsoft.AspNetCore.Mvc.Rendering.IJsonHelper Json { get; private set; }
-        [global::Microsoft.AspNetCore.Razor.Runtime.TagHelpers.HtmlAttributeNotBoundAttribute]
+        [global::Microsoft.AspNetCore.Razor.TagHelpers.HtmlAttributeNotBoundAttribute]
         [global::Microsoft.AspNetCore.Mvc.Razor.Internal.RazorInjectAttribute]
         public Microsoft.AspNetCore.Mvc.Rendering.IHtmlHelper<dynamic> Html { get; private set; }
     }

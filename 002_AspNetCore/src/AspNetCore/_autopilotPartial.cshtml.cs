@@ -13,7 +13,7 @@ using AviatorServer;
 #line default
 #line hidden
 #line 2 "D:\VELVERO\Aviator\AviatorServer\Views\_ViewImports.cshtml"
-using AviatorServer.Models;
+using Aviator.Models;
 
 #line default
 #line hidden

@@ -17,7 +17,7 @@ using DevExtreme.AspNet.Mvc;
     using Microsoft.AspNetCore.Html;
     using Microsoft.AspNetCore.Mvc.TagHelpers;
 #line 2 "E:\GitProjects\Aviator1090\AviatorServer.Views\_backups\_disabled_startPageCarouselPartial.cshtml"
-using AviatorServer.Models;
+using Aviator.Models;
 
 #line default
 #line hidden

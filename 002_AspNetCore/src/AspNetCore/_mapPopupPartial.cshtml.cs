@@ -25,7 +25,6 @@ using Aviator;
 #nullable disable
 #nullable restore
 #line 3 "D:\OneDrive\VisualStudio\X-Aviator_V.1.0.0.x\Views\_ViewImports.cshtml"
-using Aviator.Objects;
 
 #line default
 #line hidden

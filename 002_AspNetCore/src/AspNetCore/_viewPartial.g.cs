@@ -21,12 +21,10 @@ namespace AspNetCore
 #line default
 #line hidden
 #line 2 "D:\Aviator\AviatorServer\Aviator\Views\_ViewImports.cshtml"
-    using Helpers;
 
 #line default
 #line hidden
 #line 3 "D:\Aviator\AviatorServer\Aviator\Views\_ViewImports.cshtml"
-    using AviatorServer.Helpers;
 
 #line default
 #line hidden

@@ -27,7 +27,7 @@ namespace Aviator.Controllers
                 {
                     // Session registration failed, so the action is cut short with the resource
                     // error page.
-                    context.Result = new RedirectResult(Url.Action("Index","Error", new {errorCode = (int)Error.RESOURCE}));
+                    context.Result = new RedirectResult(Url.Action("Index","Error", new {id = (int)Error.RESOURCE}));
                     return;
                 }
             }
@@ -41,7 +41,7 @@ namespace Aviator.Controllers
             {
                 if(controller.ToLower() != "home" || action.ToLower() != "index")
                 {
-                    context.Result = new RedirectResult(Url.Action("Index","Error", new {errorCode = (int)Error.LICENSE}));
+                    context.Result = new RedirectResult(Url.Action("Index","Error", new {id = (int)Error.LICENSE}));
                     return;
                 }
             }

@@ -325,6 +325,20 @@ namespace Aviator.Controllers
         }
 
         /// <summary>
+        /// The active aircraft's switch items; with an id, only the items of that panel (tab_name).
+        /// </summary>
+        [HttpGet]
+        public JsonResult SwitchesData(string id = null)
+        {
+            var switches = XPlaneConnector.XPInterface.activeSwitches;
+            if (switches == null || string.IsNullOrEmpty(id))
+            {
+                return Json(switches);
+            }
+            return Json(((IEnumerable)switches).Cast<dynamic>().Where(item => (string)item.tab_name == id).ToArray());
+        }
+
+        /// <summary>
         /// retrieve active map content for all the active maps dialogs
         /// </summary>
         /// <returns>the active maps loaded with the given load options</returns>

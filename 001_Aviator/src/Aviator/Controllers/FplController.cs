@@ -82,12 +82,12 @@ namespace Aviator.Controllers
                 // The file is moved only when both source and target resolve inside their folders,
                 // so a Filename holding ".." never moves anything; the database row is still
                 // removed below in every case.
-                if (IsPathInside(xpfmsPath, xpfms) && IsPathInside(aviatorFMSDeletedPath, aviatordeleted) && File.Exists(xpfms))
+                if (IsPathInside(xpfmsPath, xpfms) && IsPathInside(aviatorFMSDeletedPath, aviatordeleted) && System.IO.File.Exists(xpfms))
                 {
                     // File.Move throws if the target exists, so an earlier deleted copy with the
                     // same name is replaced.
-                    if (File.Exists(aviatordeleted)) File.Delete(aviatordeleted);
-                    File.Move(xpfms, aviatordeleted);
+                    if (System.IO.File.Exists(aviatordeleted)) System.IO.File.Delete(aviatordeleted);
+                    System.IO.File.Move(xpfms, aviatordeleted);
                 }
                 dc.Fpl.Remove(fpl);
                 dc.SaveChanges();
@@ -120,13 +120,14 @@ namespace Aviator.Controllers
                         if (!IsPathInside(xpfmsPath, xpfmscopy))
                             throw new ArgumentException("Route file name is not within the FMS plans folder");
                         string xpactive = Path.Combine(xpfmsPath, "_aviator_active_route.fms");
+                        if (!Directory.Exists(aviatorFMSPath)) Directory.CreateDirectory(aviatorFMSPath);
                         // File.Copy without overwrite throws on an existing target, hence the
                         // delete first; the same holds for the active copy below.
-                        if (File.Exists(xpfms)) File.Delete(xpfms);
-                        File.Copy(xpfmscopy, xpfms);
+                        if (System.IO.File.Exists(xpfms)) System.IO.File.Delete(xpfms);
+                        System.IO.File.Copy(xpfmscopy, xpfms);
                         /* copy the activated file as active file for restore */
-                        if (File.Exists(xpactive)) File.Delete(xpactive);
-                        File.Copy(xpfmscopy, xpactive);
+                        if (System.IO.File.Exists(xpactive)) System.IO.File.Delete(xpactive);
+                        System.IO.File.Copy(xpfmscopy, xpactive);
                         // Only mode 1 repositions the aircraft; any other mode just installs the
                         // route and goes back to the route slide.
                         if (mode == 1)
@@ -165,8 +166,8 @@ namespace Aviator.Controllers
                 string xpfmscopy = Path.Combine(xpfmsPath, "_aviator_active_route.fms");
                 // Both route copies are removed, then the folder is rescanned so the list reflects
                 // the files on disk.
-                if (File.Exists(xpfms)) File.Delete(xpfms);
-                if (File.Exists(xpfmscopy)) File.Delete(xpfmscopy);
+                if (System.IO.File.Exists(xpfms)) System.IO.File.Delete(xpfms);
+                if (System.IO.File.Exists(xpfmscopy)) System.IO.File.Delete(xpfmscopy);
                 XPlaneFiles.ImportFMSs();
             }
             catch (Exception e)

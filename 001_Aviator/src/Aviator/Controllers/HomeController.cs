@@ -49,11 +49,11 @@ namespace Aviator.Controllers
                 // Stays -1 when the file is absent, so the MATCH log lines below never fire in
                 // that case.
                 long aviator_info_index = -1;
-                if (File.Exists(aviator_info))
+                if (System.IO.File.Exists(aviator_info))
                 {
                     // The file's separators are turned into backslashes so it compares equal to
                     // the stored AcfFile values.
-                    string data = File.ReadAllText(aviator_info).Replace("/", "\\");
+                    string data = System.IO.File.ReadAllText(aviator_info).Replace("/", "\\");
                     using (Models.aviatorContext dc = new Models.aviatorContext())
                     {
                         var xv = dc.Aircraft.Where(a => a.AcfFile == data).FirstOrDefault();
@@ -128,6 +128,7 @@ namespace Aviator.Controllers
             return null;
         }
 
+        [NonAction]
         public List<Aircraft> GetSelectedAircraftList(int id)
         {
             try
@@ -153,7 +154,7 @@ namespace Aviator.Controllers
                         sqlParams.Add(pln_famil);
                     }
                     AviatorLogger.Log("GetSelectedAircraftList SQL " + sql);
-                    return dc.Aircraft.FromSql(sql, sqlParams.ToArray()).ToList();
+                    return dc.Aircraft.FromSqlRaw(sql, sqlParams.ToArray()).ToList();
                 }
             }
             catch (Exception e)
