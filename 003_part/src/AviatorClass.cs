@@ -27,9 +27,14 @@ internal class AviatorClass
         {        
             foreach (Process p in names)
             {
-                // first check if there is another one which pid is different
-                if (p.Id != ourPid && (p.ProcessName.ToLower().StartsWith("aviatorserver")
-                    || (p.ProcessName.ToLower().Contains("dotnet") && p.MainWindowTitle.ToLower().StartsWith("aviatorserver"))))
+                // first check if there is another one which pid is different; Mono reads the name
+                // only here and throws for a process that has exited since the list was taken, so
+                // such a process is skipped
+                bool other;
+                try { other = p.Id != ourPid && (p.ProcessName.ToLower().StartsWith("aviatorserver")
+                    || (p.ProcessName.ToLower().Contains("dotnet") && p.MainWindowTitle.ToLower().StartsWith("aviatorserver"))); }
+                catch (InvalidOperationException) { continue; }
+                if (other)
                 {
                     System.Windows.Forms.MessageBox.Show("Aviator server is already running, exiting this process.");
                     // The return is never reached, because Exit ends the process first.

@@ -12,7 +12,9 @@ public class ServerProcess : IDisposable
     public static readonly string Root = FindRoot();
     public static readonly string ProjectDir = Path.Combine(Root, "002_AspNetCore", "src", "AviatorServer");
     public const string Url = "http://127.0.0.1:8778";
-    public readonly HttpClient Browser = NewBrowser();
+    /// <summary>The browser session's cookies (for a WebSocket of the same session).</summary>
+    public readonly CookieContainer Cookies = new();
+    public readonly HttpClient Browser;
     private readonly List<Process> processes = new();
     private readonly Lazy<ProHost> pro = new(() => new ProHost());
     /// <summary>The in-process pro host (see ProHost), made on first use.</summary>
@@ -20,9 +22,11 @@ public class ServerProcess : IDisposable
 
     public ServerProcess()
     {
-        processes.Add(Start(Path.Combine(Root, "stubs", "XPlane", "XPlaneStandIn", "bin", Config, "net10.0", "XPlaneStandIn"), "", Root));
-        processes.Add(Start(Path.Combine(Root, "stubs", "Services", "ServicesStandIn", "bin", Config, "net10.0", "ServicesStandIn"), "", Root));
+        Browser = NewBrowser(Cookies);
+        File.Delete(Path.Combine(ProjectDir, "Data", "Log.txt")); // an earlier run's "self-test returned: OK" must not count
+        processes.Add(Start(Path.Combine(Root, "stubs", "XPlane", "XPlaneStandIn", "bin", Config, "net10.0", "XPlaneStandIn"), "--log " + StandInLogPath, Root));
         processes.Add(Start(Path.Combine(ProjectDir, "bin", Config, "net10.0", "AviatorServer"), "", ProjectDir));
+        processes.Add(Start(Path.Combine(Root, "stubs", "Services", "ServicesStandIn", "bin", Config, "net10.0", "ServicesStandIn"), "", Root));
         var until = DateTime.Now.AddSeconds(90);
         while (!Log.Contains("self-test returned: OK"))
         {
@@ -39,14 +43,23 @@ public class ServerProcess : IDisposable
         get
         {
             var path = Path.Combine(ProjectDir, "Data", "Log.txt");
-            if (!File.Exists(path)) return "";
-            using var reader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete));
-            return reader.ReadToEnd();
+            return File.Exists(path) ? ReadShared(path) : "";
         }
     }
 
-    public static HttpClient NewBrowser() =>
-        new(new HttpClientHandler { CookieContainer = new CookieContainer(), UseProxy = false }) { BaseAddress = new Uri(Url) };
+    public static readonly string StandInLogPath = Path.Combine(Path.GetTempPath(), "xplane-standin-" + Environment.ProcessId + ".log");
+
+    /// <summary>What the X-Plane stand-in has received so far (one decoded line a packet).</summary>
+    public static string StandInLog => File.Exists(StandInLogPath) ? ReadShared(StandInLogPath) : "";
+
+    public static HttpClient NewBrowser(CookieContainer cookies = null) =>
+        new(new HttpClientHandler { CookieContainer = cookies ?? new CookieContainer(), UseProxy = false }) { BaseAddress = new Uri(Url) };
+
+    private static string ReadShared(string path)
+    {
+        using var reader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete));
+        return reader.ReadToEnd();
+    }
 
     private static Process Start(string file, string args, string dir)
     {

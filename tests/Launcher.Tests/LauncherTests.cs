@@ -8,21 +8,29 @@ using Xunit;
 public sealed class LauncherTests : IDisposable
 {
     const string Display = ":97";
-    static readonly string Dir = typeof(LauncherTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().Single(a => a.Key == "LauncherDir").Value!;
+    static readonly string[] Build = typeof(LauncherTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().Single(a => a.Key == "BuildOutput").Value!.Split('|');
+    static readonly string Dir = Build[0] + "003_part/src/" + Build[1] + "net48/";
     static readonly HttpClient Http = new() { Timeout = TimeSpan.FromSeconds(5) };
     readonly Process xvfb = Process.Start("Xvfb", Display + " -screen 0 1024x768x24 -nolisten tcp")!;
     readonly string fakeBin = Directory.CreateTempSubdirectory().FullName;
+    readonly Process xplane = Process.Start(Build[0] + "stubs/XPlane/XPlaneStandIn/" + Build[1] + "net10.0/XPlaneStandIn")!;
     readonly List<Process> launched = new();
 
-    public LauncherTests() => Until(() => File.Exists("/tmp/.X11-unix/X97"));
+    public LauncherTests()
+    {
+        Until(() => X("getmouselocation") != "");
+        Until(() => !ServerRunning(), 30); // another server makes the launcher refuse to start
+    }
 
     Process Launch()
     {
-        var psi = new ProcessStartInfo("mono", "Aviator.exe") { WorkingDirectory = Dir };
+        var psi = new ProcessStartInfo("mono", "Aviator.exe") { WorkingDirectory = Dir, RedirectStandardOutput = true, RedirectStandardError = true };
         psi.Environment["DISPLAY"] = Display;
         psi.Environment["MONO_IOMAP"] = "all";
         psi.Environment["PATH"] = fakeBin + ":" + psi.Environment["PATH"];
         var p = Process.Start(psi)!;
+        p.BeginOutputReadLine(); // the server it starts writes here too
+        p.BeginErrorReadLine();
         launched.Add(p);
         return p;
     }
@@ -104,7 +112,8 @@ public sealed class LauncherTests : IDisposable
         foreach (var p in launched)
             if (!p.HasExited) { p.Kill(true); p.WaitForExit(); }
         Until(() => !ServerRunning(), 30);
-        xvfb.Kill();
+        xplane.Kill();
+        Process.Start("kill", xvfb.Id.ToString())!.WaitForExit(); // TERM: Xvfb removes its lock
         xvfb.WaitForExit();
         Directory.Delete(fakeBin, true);
     }
