@@ -44,24 +44,27 @@ function Knob(input, ui) {
 
     this.element.addEventListener('click', function (e) {
         var rect = knob.element.getBoundingClientRect();
-        knob.update(knob.value + (e.clientX < rect.left + rect.width / 2 ? -knob.step : knob.step));
+        knob.turn(e.clientX < rect.left + rect.width / 2 ? -knob.step : knob.step);
     });
     this.element.addEventListener('wheel', function (e) {
         e.preventDefault();
-        knob.update(knob.value + (e.deltaY < 0 ? knob.step : -knob.step));
+        knob.turn(e.deltaY < 0 ? knob.step : -knob.step);
     });
 
     this.update(this.min);
 }
 
-// Sets the value (kept within min..max), turns the pointer and, when the value changed, fires the
-// input's "change" event.
+// Sets the value (kept within min..max) and turns the pointer; only the user's turn fires the
+// input's "change" event, so values shown from the simulator are not sent back.
 Knob.prototype.update = function (value) {
-    value = Math.min(this.max, Math.max(this.min, parseFloat(value) || 0));
-    var changed = value != this.value;
-    this.value = value;
-    this.input.value = value;
-    var angle = this.angleOffset + (value - this.min) / ((this.max - this.min) || 1) * this.angleRange;
+    this.value = Math.min(this.max, Math.max(this.min, parseFloat(value) || 0));
+    this.input.value = this.value;
+    var angle = this.angleOffset + (this.value - this.min) / ((this.max - this.min) || 1) * this.angleRange;
     this.element.querySelector('.knob-pointer').style.transform = 'rotate(' + angle + 'deg)';
-    if (changed) this.input.dispatchEvent(new Event('change'));
+};
+
+Knob.prototype.turn = function (step) {
+    var before = this.value;
+    this.update(this.value + step);
+    if (this.value != before) this.input.dispatchEvent(new Event('change'));
 };

@@ -11,7 +11,7 @@ public class CockpitTests(ServerProcess server)
     {
         // The free edition's way in: the default configuration is loaded, then the cockpit page.
         var page = await server.Browser.GetAsync("/Home/SelectPlane");
-        Assert.EndsWith("/Aviator/Index", page.RequestMessage.RequestUri.AbsolutePath);
+        Assert.Equal("/Aviator", page.RequestMessage.RequestUri.AbsolutePath);
         var html = await page.Content.ReadAsStringAsync();
         Assert.Contains("var loadedMaps = [{\"name\":\"OpenStreetMap\"", html);
         Assert.Contains("var selectedMap = 0;", html);

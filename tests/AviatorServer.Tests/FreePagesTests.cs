@@ -30,6 +30,7 @@ public class FreePagesTests(ServerProcess server)
     {
         var page = await server.Browser.PostAsync("/Pay/Confirmation/2", new FormUrlEncodedContent(new Dictionary<string, string> { ["txn_id"] = "TEST-42" }));
         Assert.Contains("Payment processed", await page.Content.ReadAsStringAsync());
+        for (var i = 0; i < 20 && !ServerProcess.Log.Contains("Confirmation txn_id TEST-42"); i++) await Task.Delay(250);
         Assert.Contains("Confirmation txn_id TEST-42", ServerProcess.Log);
     }
 

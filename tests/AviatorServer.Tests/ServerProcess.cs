@@ -30,7 +30,11 @@ public class ServerProcess : IDisposable
         var until = DateTime.Now.AddSeconds(90);
         while (!Log.Contains("self-test returned: OK"))
         {
-            if (DateTime.Now > until || processes[1].HasExited) throw new Exception("server did not start:\n" + Log);
+            if (DateTime.Now > until || processes[1].HasExited)
+            {
+                Dispose();
+                throw new Exception("server did not start:\n" + Log);
+            }
             Thread.Sleep(500);
         }
         Browser.GetAsync("/").Wait();
