@@ -30,4 +30,23 @@ public class StartTests(ServerProcess server)
         Assert.EndsWith("/Error/Index/3", page.RequestMessage.RequestUri.AbsolutePath);
         Assert.Contains("MAX SESSIONS", await page.Content.ReadAsStringAsync());
     }
+
+    [Fact]
+    public void Update_flag_backs_the_data_folder_up_and_reports_the_update()
+    {
+        _ = server.Pro; // the start steps ran on the test's own copy of Data/
+        File.WriteAllText(Path.Combine(ProHost.DataDir, "update.inf"), "new release");
+        Aviator.AviatorLogger.checkForBackup();
+        try
+        {
+            Assert.Equal("new release", Aviator.AviatorLogger.last_backup_reason);
+            Assert.Equal(2, Aviator.AviatorLogger.updateStatus());
+            var backups = Directory.GetDirectories(Path.Combine(Path.GetDirectoryName(ProHost.DataDir), "Backups"), "data_*");
+            Assert.True(File.Exists(Path.Combine(backups.Single(), "aviator.db")));
+        }
+        finally
+        {
+            File.Delete(Path.Combine(ProHost.DataDir, "updated.inf"));
+        }
+    }
 }

@@ -45,6 +45,22 @@ function sendXP_SCRS() {
     wsSend({ type: "SCRS" });
 }
 
+function sendXP_ACFN(acf_id) {
+    wsSend({ type: "ACFN", acf_id: acf_id });
+}
+
+function sendXP_PREL(pos_id) {
+    wsSend({ type: "PREL", pos_id: pos_id });
+}
+
+function sendXP_ACPR(acf_id, pos_id) {
+    wsSend({ type: "ACPR", acf_id: acf_id, pos_id: pos_id });
+}
+
+function sendXP_FPOS(name, descrip, url, country, city, airport, runway) {
+    wsSend({ type: "FPOS", pos_name: name, pos_descrip: descrip, pos_url: url, pos_country: country, pos_city: city, pos_airport: airport, pos_runway: runway });
+}
+
 // altitude in feet, speed in knots: the server converts them.
 function sendXP_PRELXY(lat, lon, heading, altitude, speed) {
     wsSend({ type: "PRELXY", pos_lat: lat, pos_lon: lon, pos_heading: heading, pos_altitude: altitude, pos_speed: speed });
