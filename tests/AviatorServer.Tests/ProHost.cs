@@ -19,6 +19,7 @@ public class ProHost
     {
         Directory.SetCurrentDirectory(ServerProcess.ProjectDir);
         var source = Path.Combine(ServerProcess.ProjectDir, "Data");
+        if (Directory.Exists(Path.GetDirectoryName(DataDir))) Directory.Delete(Path.GetDirectoryName(DataDir), true); // an earlier run's, under the same process id
         Directory.CreateDirectory(DataDir);
         File.Copy(Path.Combine(source, "aviator_master.db"), Path.Combine(DataDir, "aviator_master.db"), true);
         File.Copy(Path.Combine(source, "aviator_master.db"), Path.Combine(DataDir, "aviator.db"), true);

@@ -24,6 +24,7 @@ public class ServerProcess : IDisposable
     {
         Browser = NewBrowser(Cookies);
         File.Delete(Path.Combine(ProjectDir, "Data", "Log.txt")); // an earlier run's "self-test returned: OK" must not count
+        File.Delete(StandInLogPath);
         processes.Add(Start(Path.Combine(Root, "stubs", "XPlane", "XPlaneStandIn", "bin", Config, "net10.0", "XPlaneStandIn"), "--log " + StandInLogPath, Root));
         processes.Add(Start(Path.Combine(ProjectDir, "bin", Config, "net10.0", "AviatorServer"), "", ProjectDir));
         processes.Add(Start(Path.Combine(Root, "stubs", "Services", "ServicesStandIn", "bin", Config, "net10.0", "ServicesStandIn"), "", Root));
