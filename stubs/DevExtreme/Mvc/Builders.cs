@@ -11,6 +11,17 @@ using DevExtreme.AspNet.Mvc.Factories;
 
 namespace DevExtreme.AspNet.Mvc.Builders
 {
+    internal static class OptionsExtensions
+    {
+        /// <summary>The nested options object, created on first use; later calls add to it.</summary>
+        internal static Dictionary<string, object> Nested(this Dictionary<string, object> options, string name)
+        {
+            if (!options.TryGetValue(name, out var nested))
+                options[name] = nested = new Dictionary<string, object>();
+            return (Dictionary<string, object>)nested;
+        }
+    }
+
     /// <summary>The options of a widget or of one of its parts (a column, an item, paging...).</summary>
     public abstract class OptionsBuilder<TBuilder> where TBuilder : OptionsBuilder<TBuilder>
     {
@@ -20,14 +31,6 @@ namespace DevExtreme.AspNet.Mvc.Builders
         {
             Options[name] = value;
             return (TBuilder)this;
-        }
-
-        /// <summary>The nested options object, created on first use; later calls add to it.</summary>
-        internal Dictionary<string, object> Nested(string name)
-        {
-            if (!Options.TryGetValue(name, out var nested))
-                Options[name] = nested = new Dictionary<string, object>();
-            return (Dictionary<string, object>)nested;
         }
     }
 
@@ -74,13 +77,6 @@ namespace DevExtreme.AspNet.Mvc.Builders
             Options[name] = value;
             return (TBuilder)this;
         }
-
-        internal Dictionary<string, object> Nested(string name)
-        {
-            if (!Options.TryGetValue(name, out var nested))
-                Options[name] = nested = new Dictionary<string, object>();
-            return (Dictionary<string, object>)nested;
-        }
     }
 
     public class PopupBuilder : WidgetBuilder<PopupBuilder>
@@ -89,7 +85,7 @@ namespace DevExtreme.AspNet.Mvc.Builders
 
         public PopupBuilder ElementAttr(string name, string value)
         {
-            Nested("elementAttr")[name] = value;
+            Options.Nested("elementAttr")[name] = value;
             return this;
         }
 
@@ -116,7 +112,7 @@ namespace DevExtreme.AspNet.Mvc.Builders
         // devextreme 21.1 has no showPopupTitle: the title belongs to the drop-down's options.
         public LookupBuilder ShowPopupTitle(bool value)
         {
-            Nested("dropDownOptions")["showTitle"] = value;
+            Options.Nested("dropDownOptions")["showTitle"] = value;
             return this;
         }
 
@@ -168,7 +164,7 @@ namespace DevExtreme.AspNet.Mvc.Builders
 
         public FormSimpleItemBuilder Label(Action<FormItemLabelBuilder> configure)
         {
-            configure(new FormItemLabelBuilder { Options = Nested("label") });
+            configure(new FormItemLabelBuilder { Options = Options.Nested("label") });
             return this;
         }
 
@@ -246,7 +242,7 @@ namespace DevExtreme.AspNet.Mvc.Builders
 
         public DataGridBuilder<T> Paging(Action<DataGridPagingBuilder> configure)
         {
-            configure(new DataGridPagingBuilder { Options = Nested("paging") });
+            configure(new DataGridPagingBuilder { Options = Options.Nested("paging") });
             return this;
         }
 
@@ -258,7 +254,7 @@ namespace DevExtreme.AspNet.Mvc.Builders
 
         public DataGridBuilder<T> Scrolling(Action<DataGridScrollingBuilder> configure)
         {
-            configure(new DataGridScrollingBuilder { Options = Nested("scrolling") });
+            configure(new DataGridScrollingBuilder { Options = Options.Nested("scrolling") });
             return this;
         }
 
@@ -266,31 +262,31 @@ namespace DevExtreme.AspNet.Mvc.Builders
 
         public DataGridBuilder<T> FilterRow(Action<DataGridFilterRowBuilder> configure)
         {
-            configure(new DataGridFilterRowBuilder { Options = Nested("filterRow") });
+            configure(new DataGridFilterRowBuilder { Options = Options.Nested("filterRow") });
             return this;
         }
 
         public DataGridBuilder<T> HeaderFilter(Action<DataGridHeaderFilterBuilder> configure)
         {
-            configure(new DataGridHeaderFilterBuilder { Options = Nested("headerFilter") });
+            configure(new DataGridHeaderFilterBuilder { Options = Options.Nested("headerFilter") });
             return this;
         }
 
         public DataGridBuilder<T> GroupPanel(Action<DataGridGroupPanelBuilder> configure)
         {
-            configure(new DataGridGroupPanelBuilder { Options = Nested("groupPanel") });
+            configure(new DataGridGroupPanelBuilder { Options = Options.Nested("groupPanel") });
             return this;
         }
 
         public DataGridBuilder<T> Grouping(Action<DataGridGroupingBuilder> configure)
         {
-            configure(new DataGridGroupingBuilder { Options = Nested("grouping") });
+            configure(new DataGridGroupingBuilder { Options = Options.Nested("grouping") });
             return this;
         }
 
         public DataGridBuilder<T> Editing(Action<DataGridEditingBuilder<T>> configure)
         {
-            configure(new DataGridEditingBuilder<T> { Options = Nested("editing") });
+            configure(new DataGridEditingBuilder<T> { Options = Options.Nested("editing") });
             return this;
         }
     }
