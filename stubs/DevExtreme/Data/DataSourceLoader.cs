@@ -95,7 +95,7 @@ namespace DevExtreme.AspNet.Data
         {
             var g = groups[level];
             bool last = level == groups.Length - 1;
-            return items.GroupBy(i => Plain(GetValue(i, g.Selector))).Select(x => new Group
+            return items.GroupBy(i => GetValue(i, g.Selector)).Select(x => new Group
             {
                 Key = x.Key,
                 Count = x.Count(),
@@ -110,7 +110,7 @@ namespace DevExtreme.AspNet.Data
             return summaries.Select(s =>
             {
                 if (s.SummaryType == "count") return (object)items.Count();
-                var values = items.Select(i => Plain(GetValue(i, s.Selector))).Where(v => v != null).ToList();
+                var values = items.Select(i => GetValue(i, s.Selector)).Where(v => v != null).ToList();
                 switch (s.SummaryType)
                 {
                     case "min": return values.OrderBy(v => v, ValueComparer.Instance).FirstOrDefault();
@@ -170,7 +170,6 @@ namespace DevExtreme.AspNet.Data
 
         static bool Compare(object value, string op, object operand)
         {
-            value = Plain(value);
             switch (op)
             {
                 case "contains": return value != null && Text(value).IndexOf(Text(operand), StringComparison.OrdinalIgnoreCase) >= 0;
