@@ -33,6 +33,7 @@ public class ProHost
         AviatorLogger.log_path = Path.Combine(DataDir, "Log.txt");
         aviatorContext.database_path = Path.Combine(DataDir, "aviator.db");
 
+        AviatorLogger.InitLogger(); // the pro host's log stays in DataDir
         AviatorConfig.InitConfig();
         XPlaneFiles.Find_Xplane();
         XPlaneFiles.Get_XPlane_Version();
