@@ -51,7 +51,7 @@ public class ProPagesTests(ServerProcess server)
     public async Task SelectPlane_lists_the_matching_aircraft_and_a_row_selects_one()
     {
         // An earlier test's reposition makes the next clock sample a new flight, which forgets the selection; it is taken here first.
-        XPlaneConnector.XPInterface.dataReceived(new XPlaneConnector.DataRefElement { DataRef = "sim/time/total_flight_time_sec", Value = 35.2f });
+        FlightTrackingTests.Received(FlightTrackingTests.Clock, 35.2f);
         XPlaneConnector.XPInterface.SetAviatorDataRef("aviator/aircraft/acfn_flag", "0"); // no aircraft loaded through ACFN
         var db = new aviatorContext();
         var id = db.Aircraft.First(a => a.Icao == "C172").Id;

@@ -76,9 +76,10 @@ public class XPlaneImportTests(ServerProcess server)
 [Collection("server")]
 public class FlightTrackingTests(ServerProcess server)
 {
-    private const string Clock = "sim/time/total_flight_time_sec", Ground = "sim/flightmodel/failures/onground_any";
+    internal const string Clock = "sim/time/total_flight_time_sec";
+    private const string Ground = "sim/flightmodel/failures/onground_any";
 
-    private static void Received(string dataref, float value) => XPInterface.dataReceived(new DataRefElement { DataRef = dataref, Value = value });
+    internal static void Received(string dataref, float value) => XPInterface.dataReceived(new DataRefElement { DataRef = dataref, Value = value });
 
     private static string Aviator(string dataref) => XPInterface.data["aviator/" + dataref].Data;
 
