@@ -26,6 +26,8 @@ public class CockpitTests(ServerProcess server)
     public async Task Pro_switch_panels_and_selected_map_reach_the_cockpit_page()
     {
         var client = server.Pro.Client();
+        XPlaneConnector.XPInterface.activeSwitches = null;
+        Assert.Equal("[]", await client.GetStringAsync("/Data/SwitchesData"));
         XPlaneConnector.XPInterface.SetCurrentACFSwitches();
         var all = await client.GetStringAsync("/Data/SwitchesData");
         var lights = await client.GetStringAsync("/Data/SwitchesData/LIGHTS");

@@ -13,6 +13,7 @@ public class FreePagesTests(ServerProcess server)
     public async Task Buy_PRO_goes_through_the_payment_stand_in_back_to_PaymentStatus_unpaid()
     {
         var page = await server.Browser.GetStringAsync("/Pay/BuyPRO");
+        Assert.Contains("comes from the services stand-in", await server.Browser.GetStringAsync("/Pay/BuyInfo"));
         var form = new FormUrlEncodedContent(new[] { "custom", "invoice", "return" }.ToDictionary(n => n, n => Field(page, n)));
         var back = await ServerProcess.NewBrowser().PostAsync(Regex.Match(page, "<form method=\"post\" action=\"([^\"]+)\"").Groups[1].Value, form);
         Assert.Equal("/Pay/PaymentStatus", back.RequestMessage.RequestUri.AbsolutePath);

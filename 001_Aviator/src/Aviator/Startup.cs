@@ -1,3 +1,4 @@
+using System;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Server.Kestrel.Core;
@@ -11,7 +12,12 @@ namespace Aviator
         public void ConfigureServices(IServiceCollection services)
         {
             services.AddDistributedMemoryCache();
-            services.AddSession(options => options.Cookie.IsEssential = true);
+            services.AddSession(options =>
+            {
+                options.Cookie.IsEssential = true;
+                // The free edition keeps its one session for the whole run: it must not expire while the server runs.
+                options.IdleTimeout = TimeSpan.FromDays(1);
+            });
             // The views and the client read the property names as declared (Id, Name, Icao).
             services.AddControllersWithViews()
                 .AddNewtonsoftJson(options => options.SerializerSettings.ContractResolver = new DefaultContractResolver());

@@ -11,6 +11,7 @@
 // - The payment service (setting "pay:url" = http://127.0.0.1:8779/pay) that the Pay/Donate and
 //   Pay/BuyPRO forms post to. It takes no payment: it sends the browser back to the form's
 //   "return" address with st=Pending (not completed) and cm=<the form's "custom">.
+//   It also serves the buy information page (setting "pay:buyinfo") from stubs/Services/buyinfo.html.
 //
 // Usage: ServicesStandIn [--urls http://127.0.0.1:8779]
 using Microsoft.AspNetCore.WebUtilities;
@@ -28,6 +29,8 @@ app.MapGet("/AviatorAPI/api/gate/installation/{installation}", (string installat
     Console.WriteLine($"registration refused: installation {installation}");
     return Results.Text("@@@UNAUTHORIZED", statusCode: 403);
 });
+
+app.MapGet("/buyinfo.html", () => Results.Content(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "buyinfo.html")), "text/html"));
 
 app.MapPost("/pay", async (HttpRequest request) =>
 {

@@ -333,7 +333,7 @@ namespace Aviator.Controllers
             var switches = XPlaneConnector.XPInterface.activeSwitches;
             if (switches == null || string.IsNullOrEmpty(id))
             {
-                return Json(switches);
+                return Json(switches ?? new object[0]);
             }
             return Json(((IEnumerable)switches).Cast<dynamic>().Where(item => (string)item.tab_name == id).ToArray());
         }

@@ -150,7 +150,7 @@ namespace Aviator.Controllers
         {
             try
             {
-                HttpWebRequest request = WebRequest.Create("http://buyinfo.example/buyinfo.html") as HttpWebRequest;
+                HttpWebRequest request = WebRequest.Create(AviatorConfig.getString("pay:buyinfo", "http://buyinfo.example/buyinfo.html")) as HttpWebRequest;
                 request.Proxy = null;
                 HttpWebResponse response = request.GetResponse() as HttpWebResponse;
                 if (response.StatusCode == HttpStatusCode.OK)
