@@ -18,6 +18,7 @@ public class FreePagesTests(ServerProcess server)
         var back = await ServerProcess.NewBrowser().PostAsync(Regex.Match(page, "<form method=\"post\" action=\"([^\"]+)\"").Groups[1].Value, form);
         Assert.Equal("/Pay/PaymentStatus", back.RequestMessage.RequestUri.AbsolutePath);
         Assert.Contains("Request.Query.Key st Pending", await back.Content.ReadAsStringAsync());
+        Assert.Equal(HttpStatusCode.OK, (await server.Browser.GetAsync("/Pay/PaymentStatus")).StatusCode);
 
         // Only this test's own call reports completed payments.
         var paid = await server.Browser.GetAsync("/Pay/PaymentStatus?st=Completed&cm=" + Field(page, "custom"));

@@ -62,7 +62,10 @@ public class ProPagesTests(ServerProcess server)
         Assert.Contains("\"Id\":" + twin.Id, await Pro.GetStringAsync("/Home/GetSelectedAircraftList?id=0"));
         db.Aircraft.Remove(twin);
         db.SaveChanges();
+        var info = Path.Combine(Aviator.XPlaneFiles.xplane_path, "aviator.info"); // names no stored aircraft
+        File.WriteAllText(info, "Aircraft/Unknown/unknown.acf\n");
         var select = await Pro.GetAsync("/Home/SelectPlane/" + id);
+        File.Delete(info);
         Assert.Equal("/Aviator", select.Headers.Location.OriginalString);
         Assert.Equal(id.ToString(), XPlaneConnector.XPInterface.data["aviator/aircraft/id"].Data);
     }
@@ -81,6 +84,7 @@ public class ProPagesTests(ServerProcess server)
         Assert.Contains("UpdateAircraft", await Pro.GetStringAsync("/Aircraft/Index"));
         var acf = new aviatorContext().Aircraft.First(a => a.Thumbnail != "");
         Assert.Equal(HttpStatusCode.OK, (await Pro.PutAsync("/Aircraft/UpdateAircraft", Form("key", acf.Id.ToString(), "values", "{\"Favorite\":1}"))).StatusCode);
+        Assert.Equal(HttpStatusCode.BadRequest, (await Pro.PutAsync("/Aircraft/UpdateAircraft", Form("key", "-1", "values", "{\"Favorite\":1}"))).StatusCode);
         Assert.Contains("\"Id\":" + acf.Id, await Pro.GetStringAsync("/Aircraft/GetFavAircraftList"));
         Assert.Contains("GetFavAircraftList", await Pro.GetStringAsync("/Start/Index"));
         var image = await Pro.GetByteArrayAsync("/Aircraft/GetAircraftImage?id=" + Uri.EscapeDataString(acf.Thumbnail));

@@ -35,10 +35,12 @@ public class StartTests(ServerProcess server)
     public void Update_flag_backs_the_data_folder_up_and_reports_the_update()
     {
         _ = server.Pro; // the start steps ran on the test's own copy of Data/
+        File.WriteAllText(Path.Combine(ProHost.DataDir, "updated.inf"), "earlier release");
         File.WriteAllText(Path.Combine(ProHost.DataDir, "update.inf"), "new release");
         Aviator.AviatorLogger.checkForBackup();
         try
         {
+            Assert.False(File.Exists(Path.Combine(ProHost.DataDir, "update.inf")));
             Assert.Equal("new release", Aviator.AviatorLogger.last_backup_reason);
             Assert.Equal(2, Aviator.AviatorLogger.updateStatus());
             var backups = Directory.GetDirectories(Path.Combine(Path.GetDirectoryName(ProHost.DataDir), "Backups"), "data_*");

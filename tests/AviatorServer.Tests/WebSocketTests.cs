@@ -72,7 +72,8 @@ public class WebSocketTests(ServerProcess server)
 
         // A position saved from the sim (FPOS) and sent back to (PREL).
         var name = "WebSocket test " + Guid.NewGuid().ToString("N");
-        await Send(ws, "{\"type\":\"FPOS\",\"pos_name\":\"" + name + "\",\"pos_airport\":\"KSEA\"}");
+        // A description longer than the server's 4096-byte buffer arrives in parts.
+        await Send(ws, "{\"type\":\"FPOS\",\"pos_name\":\"" + name + "\",\"pos_airport\":\"KSEA\",\"pos_descrip\":\"" + new string('x', 5000) + "\"}");
         using var db = new aviatorContext(new DbContextOptionsBuilder<aviatorContext>().UseSqlite("Data Source=" + Path.Combine(ServerProcess.ProjectDir, "Data", "aviator.db")).Options);
         Positions pos = null;
         for (var i = 0; i < 50 && pos == null; i++, Thread.Sleep(100)) pos = db.Positions.AsNoTracking().FirstOrDefault(p => p.Name == name);

@@ -50,6 +50,36 @@ public class XPlaneImportTests(ServerProcess server)
         var plans = Db().Fpl.ToList();
         Assert.Contains(plans, p => (p.Filename, p.Departure, p.Destination, p.Version) == ("KBFI-KSEA.fms", "KBFI", "KSEA", 3));
         Assert.Contains(plans, p => (p.Filename, p.Departure, p.Destination, p.Version) == ("KSEA-KBFI.fms", "KSEA", "KBFI", 1100));
+
+        // A plan from Aviator's own route folder is kept by the next X-Plane import.
+        var route = Path.Combine(ProHost.DataDir, "route", "Aviator plan.fms");
+        Directory.CreateDirectory(Path.GetDirectoryName(route));
+        File.Copy(Path.Combine(Aviator.XPlaneFiles.xplane_path, "Output", "FMS plans", "KBFI-KSEA.fms"), route, true);
+        Aviator.XPlaneFiles.ImportAviatorFMSs();
+        File.Delete(route);
+        Aviator.XPlaneFiles.ImportFMSs();
+        Assert.Equal(1, Db().Fpl.Single(p => p.Filename == "Aviator plan.fms").Location);
+    }
+
+    [Fact]
+    public void Re_import_after_an_interrupted_update_replaces_the_navigation_data()
+    {
+        _ = server.Pro;
+        var update = Path.Combine(ProHost.DataDir, "update.inf"); // left by an interrupted update
+        File.WriteAllText(update, "interrupted");
+        try
+        {
+            Aviator.XPlaneFiles.UpdateXPdata();
+            Assert.False(File.Exists(update));
+            Assert.Equal(8, Db().EarthNav.Count());
+            Assert.Equal(3, Db().Runways.Count(r => r.Airport == "KSEA"));
+        }
+        finally
+        {
+            File.Delete(update);
+            File.Delete(Path.Combine(ProHost.DataDir, "updated.inf"));
+            Directory.Delete(Path.Combine(Path.GetDirectoryName(ProHost.DataDir), "Backups"), true);
+        }
     }
 
     [Fact]

@@ -303,7 +303,7 @@ namespace Aviator
                                 AviatorLogger.LogException(ex, "CheckPresets PFX " + pfxtarget);
                             }
 
-                            if (!Directory.Exists(pfxtarget))
+                            if (AviatorLogger.updateStatus() == 0 && Directory.Exists(pfxtarget))
                             {
                                 AviatorLogger.Log("PFX ACF preset created for " + pfxtarget, "INFO");
                             }
@@ -360,7 +360,7 @@ namespace Aviator
                                 AviatorLogger.LogException(ex, "CheckPresets " + target);
                             }
 
-                            if (!Directory.Exists(target))
+                            if (AviatorLogger.updateStatus() == 0 && Directory.Exists(target))
                             {
                                 AviatorLogger.Log("ACF preset created for " + target, "INFO");
                             }
@@ -964,6 +964,7 @@ namespace Aviator
                 var response = (HttpWebResponse)request.GetResponse();
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
+                    response.Close();
                     return true;
                 }
                 response.Close();

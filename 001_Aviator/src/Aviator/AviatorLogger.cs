@@ -102,10 +102,11 @@ namespace Aviator
                 }
                 catch
                 {
+                    // No master database above the executable: its own folder is used.
+                    currPath = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
                 }
 
-                // Fallback when no master database was found: log next to the last folder
-                // searched.
+                // Fallback when no master database was found: log next to the executable.
                 if (String.IsNullOrEmpty(log_path)) {
                     log_path = Path.Combine(currPath, "Log.txt");
                 }
@@ -123,8 +124,8 @@ namespace Aviator
             logQueue.Enqueue(new AviatorLogEntry(message, type));
         }
         /// <summary>
-        /// Writes synchronously, retrying up to 10 times when the file is briefly locked, and stops
-        /// at the first success.
+        /// Writes synchronously, retrying up to 10 times 50 ms apart when the file is briefly
+        /// locked, and stops at the first success; the console gets the line once.
         /// </summary>
         public static void doLog(String message, String type = "INFO")
         {
@@ -135,17 +136,18 @@ namespace Aviator
 
             var logEntry = String.Format("{0:yyyy/MM/dd HH:mm:ss:ffff} [{1}]: {2}", DateTime.Now, type, message);
 
+            Console.WriteLine(logEntry);
             for (int i=1; i<=10; i++)
             {
                 try
                 {
-                    Console.WriteLine(logEntry);
                     File.AppendAllText(log_path, logEntry + Environment.NewLine);
                     break;
                 }
                 catch(Exception ex)
                 {
                     Console.WriteLine(ex.Message);
+                    Thread.Sleep(50);
                 }
 
 
@@ -263,8 +265,8 @@ namespace Aviator
         }
 
         /// <summary>
-        /// Backs up only when both the update flag and aviator.db exist, then renames the flag to
-        /// updated.inf so the backup runs once.
+        /// Backs up only when both the update flag and aviator.db exist, then, once the backup has
+        /// worked, renames the flag to updated.inf so the backup runs once.
         /// </summary>
         public static void checkForBackup()
         {
@@ -283,11 +285,12 @@ namespace Aviator
                     var backup_dir = System.IO.Path.Combine(root_directory, "Backups");
                     Log("Backup flag detected. Reason: " + last_backup_reason, "INFO");
 
-                    performBackup();
+                    var backed_up = performBackup();
                     var updated_flag = System.IO.Path.Combine(current_data_dir, "updated.inf");
-                    // Runs after performBackup returns, which catches its own errors, so the flag
-                    // is renamed even when the copy failed.
-                    System.IO.File.Move(update_flag, updated_flag);
+                    // The flag is renamed only after a backup that worked, so a failed one is
+                    // tried again on the next start; an updated.inf of an earlier update is
+                    // replaced.
+                    if (backed_up) System.IO.File.Move(update_flag, updated_flag, true);
                 }
                 else
                 {
@@ -322,7 +325,7 @@ namespace Aviator
 
         }
 
-        public static void performBackup()
+        public static bool performBackup()
         {
             try {
 
@@ -349,13 +352,14 @@ namespace Aviator
                 {
                     Log(current_data_dir + " not found for backup.", "INFO");
                 }
-
+                return true;
             }
             catch (Exception ex)
             {
                 LogException(ex, "performBackup()", "ERROR");
 
             }
+            return false;
 
         }
 

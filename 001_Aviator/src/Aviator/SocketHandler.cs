@@ -4,6 +4,7 @@ using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json;
 
 using System;
+using System.Collections.Generic;
 using System.Net.WebSockets;
 using System.Text;
 using System.Threading;
@@ -49,14 +50,18 @@ namespace Aviator
 
             try
             {
-                string keyAviator_Session = contexto.Session.GetString("Aviator_Session");
-
-                AviatorUserSession = Aviator_Sessions.GetSession(keyAviator_Session);
-                if (AviatorUserSession == null)
+                // The receive loop reads the same request's session on its own thread.
+                lock (_lock)
                 {
-                    AviatorUserSession = new Aviator_Session();
-                    if (Aviator_Sessions.AddSession(AviatorUserSession))
-                        contexto.Session.SetString("Aviator_Session", AviatorUserSession.key);
+                    string keyAviator_Session = contexto.Session.GetString("Aviator_Session");
+
+                    AviatorUserSession = Aviator_Sessions.GetSession(keyAviator_Session);
+                    if (AviatorUserSession == null)
+                    {
+                        AviatorUserSession = new Aviator_Session();
+                        if (Aviator_Sessions.AddSession(AviatorUserSession))
+                            contexto.Session.SetString("Aviator_Session", AviatorUserSession.key);
+                    }
                 }
                 AviatorUserSession.ClearSession();
             }
@@ -131,7 +136,7 @@ namespace Aviator
                         {
                             string json = JsonConvert.SerializeObject(_var);
                             ArraySegment<byte> outgoing = new ArraySegment<byte>(Encoding.ASCII.GetBytes(json), 0, json.Length);
-                            socket.SendAsync(outgoing, WebSocketMessageType.Text, true, CancellationToken.None);
+                            socket.SendAsync(outgoing, WebSocketMessageType.Text, true, CancellationToken.None).Wait();
                         }
 
                         Thread.Sleep(0);
@@ -156,10 +161,13 @@ namespace Aviator
 
         private async Task EchoLoop()
         {
-            string keyAviator_Session = contexto.Session.GetString("Aviator_Session");
+            string keyAviator_Session;
+            lock (_lock) keyAviator_Session = contexto.Session.GetString("Aviator_Session");
             Aviator_Session AviatorUserSession = Aviator_Sessions.GetSession(keyAviator_Session);
 
             var buffer = new byte[BufferSize];
+            // A message larger than the buffer arrives in parts; they are joined until its end.
+            var message = new List<byte>();
             var seg = new ArraySegment<byte>(buffer);
             bool ws_error = false;
 
@@ -184,8 +192,12 @@ namespace Aviator
                     {
                         var data_received = new byte[incoming.Count];
                         Array.Copy(seg.ToArray(), 0, data_received, 0, incoming.Count);
+                        message.AddRange(data_received);
+                        if (!incoming.EndOfMessage)
+                            continue;
 
-                        string msg = Encoding.Default.GetString(data_received).TrimEnd('\0');
+                        string msg = Encoding.Default.GetString(message.ToArray()).TrimEnd('\0');
+                        message.Clear();
 
                         if (msg != string.Empty)
                         {
@@ -319,6 +331,14 @@ namespace Aviator
             {
                 if (!hc.WebSockets.IsWebSocketRequest)
                     return;
+                // Only the server's own pages may open the socket: a browser sends the page's
+                // origin, which must name this host.
+                string origin = hc.Request.Headers["Origin"];
+                if (!string.IsNullOrEmpty(origin) && !string.Equals(origin, hc.Request.Scheme + "://" + hc.Request.Host, StringComparison.OrdinalIgnoreCase))
+                {
+                    hc.Response.StatusCode = StatusCodes.Status403Forbidden;
+                    return;
+                }
 
                 var socket = await hc.WebSockets.AcceptWebSocketAsync();
 

@@ -51,11 +51,10 @@ namespace Aviator
                     {
                         while (Is_Xplane_Folder(sDir) == false)
                         {
-                            // This climbs two levels per step, since it takes the parent of the
-                            // directory name, so alternate ancestors are never tested. At the root
-                            // GetParent returns null, the access throws, and the catch leaves the
-                            // path empty, which leads to the exit below.
-                            sDir = Directory.GetParent(Path.GetDirectoryName(sDir)).FullName;
+                            // One level per step. At the root GetParent returns null, the access
+                            // throws, and the catch leaves the path empty, which leads to the exit
+                            // below.
+                            sDir = Directory.GetParent(sDir).FullName;
                         }
                         xplane_path = sDir;
                         AviatorLogger.Log("xplane_path found at: " + xplane_path, "INFO");
@@ -185,7 +184,8 @@ namespace Aviator
                         {
                             System.IO.File.Delete(updatexpdata_file_bak);
                         }
-                        System.IO.File.Copy(updatexpdata_file, updatexpdata_update_file);
+                        // An update.inf left by an interrupted update is replaced.
+                        System.IO.File.Copy(updatexpdata_file, updatexpdata_update_file, true);
                         System.IO.File.Move(updatexpdata_file, updatexpdata_file_bak);
 
                         // The database is backed up before the tables are wiped, so the previous
@@ -196,6 +196,8 @@ namespace Aviator
                         context.Database.ExecuteSqlRaw("DELETE FROM earth_nav;");
                         AviatorLogger.Log("Clearing current airports table...", "INFO");
                         context.Database.ExecuteSqlRaw("DELETE FROM airports;");
+                        AviatorLogger.Log("Clearing current runways table...", "INFO");
+                        context.Database.ExecuteSqlRaw("DELETE FROM runways;");
                         context.SaveChanges();
                         AviatorLogger.Log("Clearing done.", "INFO");
                     }
@@ -803,8 +805,8 @@ namespace Aviator
                 else
                 {
                     // This message indexes contents[0][0] and contents[2] again, so it expects the
-                    // same line shape the validity check did.
-                    string message = string.Format("[{0} {1} {2} {3}]", contents.Length != 0, contents[0][0] == 'I', contents[2].StartsWith("ACF"), user_can_fly == "1");
+                    // same line shape the validity check did; an empty file gives false for both.
+                    string message = string.Format("[{0} {1} {2} {3}]", contents.Length != 0, contents.Length != 0 && contents[0][0] == 'I', contents.Length != 0 && contents[2].StartsWith("ACF"), user_can_fly == "1");
                     AviatorLogger.Log(acf_file + " is not a valid aircraft for Aviator. " + message, "INFO");
                 }
 
@@ -858,13 +860,13 @@ namespace Aviator
                 AviatorLogger.Log("Removing orphan database entries", "INFO");
                 using (aviatorContext context = new aviatorContext())
                 {
-                    // Every stored plan is checked against the X-Plane FMS folder, including plans
-                    // imported from the Aviator route folder with location 1. Those are removed if
-                    // no file of the same name exists here.
+                    // Every stored plan but those imported from the Aviator route folder
+                    // (location 1) is checked against the X-Plane FMS folder, and removed if no
+                    // file of the same name exists here.
                     foreach (var flp in context.Fpl)
                     {
                         var file = Path.Combine(xplane_path, "Output", "FMS plans", flp.Filename);
-                        if (!File.Exists(file))
+                        if (flp.Location != 1 && !File.Exists(file))
                         {
                             AviatorLogger.Log("Removing non existing " + flp.Filename, "INFO");
                             context.Fpl.Remove(flp);
@@ -925,10 +927,10 @@ namespace Aviator
                         {
                             fpl.Version = route.oversion;
                         }
-                        // The "location" property is only set when the file itself has a
-                        // "location" header. In that case the value written is the caller's
-                        // location argument, not the file's value.
-                        if (HasProperty(route, "location"))
+                        // The location is set when the caller names one (1 for the Aviator route
+                        // folder) or the file itself has a "location" header; the value written is
+                        // the caller's location argument, not the file's value.
+                        if (location != 0 || HasProperty(route, "location"))
                         {
                             fpl.Location = location;
                         }
@@ -951,7 +953,7 @@ namespace Aviator
                         {
                             fpl.Version = route.oversion;
                         }
-                        if (HasProperty(route, "location"))
+                        if (location != 0 || HasProperty(route, "location"))
                         {
                             fpl.Location = location;
                         }

@@ -40,7 +40,7 @@ namespace XPlaneConnector
                 {
                     // By default, if database is not found in the expected place,
                     // revert to the default log_path at the same dir as Aviator executable
-                    log_path = Path.Combine(exedir, "XPC.txt");
+                    log_path = Path.Combine(Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName), "XPC.txt");
                 }
             }
         }

@@ -666,12 +666,12 @@ namespace XPlaneConnector
         /// </summary>
         public static void SetAviatorDataRef(string dataref, string value)
         {
-            // ContainsKey followed by the indexer is not atomic. Concurrent callers for the same
-            // new key can both take the create branch.
-            if (data.ContainsKey(dataref))
+            // TryGetValue followed by the create branch is not atomic. Concurrent callers for the
+            // same new key can both take the create branch.
+            if (data.TryGetValue(dataref, out DataRefElement existing))
             {
-                data[dataref].Data = value;
-                data[dataref].Value++;
+                existing.Data = value;
+                existing.Value++;
             }
             else
             {

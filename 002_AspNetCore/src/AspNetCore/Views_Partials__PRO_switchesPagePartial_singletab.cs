@@ -82,6 +82,7 @@ namespace AspNetCore
 
                     case ""slider"":
                         if (!item.size) item.size = 175;
+                        if (!item.div) item.div = 1;
 
                         $(""#"" + item.placeholder).html($(""#sliderTemplate"").render({ item }));
 

@@ -351,8 +351,8 @@ using Aviator.Models;
             if (stored_data[function_rev_status.dataref] == function_rev_status.off) {
                 sendXPSetValue(function_rev_status.dataref, function_rev_status.on);
 ");
-            // ATHR uses the same on/off rule and updates ils_status, but it does not write
-            // #display-ils.
+            // ATHR uses the same on/off rule but leaves ils_status, which belongs to the NAV, APP
+            // and REV modes, as it is.
             WriteLiteral(@"                ils_status = ""REV"";
             }
             else {
@@ -370,18 +370,18 @@ using Aviator.Models;
         if (function_athr_status.commands_on) {
             if (stored_data[function_athr_status.dataref] == function_athr_status.off) {
                 sendXPCommandArray(function_athr_status.commands_on);
-                ils_status = ""REV"";
+                //ils_status = ""REV"";
             }
             else {
                 sendXPCommandArray(function_athr_status.commands_off);
-                ils_status = ""---"";
+                //ils_status = ""---"";
             }
         }
         else {
             if (stored_data[function_athr_status.dataref] == function_athr_status.off) {
                 sendXPSetValue(function_athr_status.dataref, function_athr_status.on);
              ");
-            WriteLiteral("   ils_status = \"REV\";\r\n            }\r\n            else {\r\n                sendXPSetValue(function_athr_status.dataref, function_athr_status.off);\r\n                ils_status = \"---\";\r\n            }\r\n        }\r\n    }\r\n</script>");
+            WriteLiteral("   //ils_status = \"REV\";\r\n            }\r\n            else {\r\n                sendXPSetValue(function_athr_status.dataref, function_athr_status.off);\r\n                //ils_status = \"---\";\r\n            }\r\n        }\r\n    }\r\n</script>");
         }
         #pragma warning restore 1998
         /// <summary>

@@ -189,9 +189,9 @@ using System.Xml.Serialization;
             if ($(""#timeOfDaySlider"").is(""");
             // new Date(null) is the epoch, so after setSeconds the ISO time part (characters 11 to
             // 18) shows the slider value as a clock time. Adding getTimezoneOffset gives UTC: in
-            // UTC+2, 43200 shows LOCAL 12:00:00 - UTC 10:00:00 with utc_value 36000. Values below
-            // the offset give a negative utc_value, for example 0 gives -7200. Only calls with
-            // send true push sim/time/zulu_time_sec.
+            // UTC+2, 43200 shows LOCAL 12:00:00 - UTC 10:00:00 with utc_value 36000. utc_value is
+            // wrapped into the day, so 0 gives 79200 (22:00 UTC) rather than -7200. Only calls
+            // with send true push sim/time/zulu_time_sec.
             WriteLiteral(@":visible"")) {
                 $('.timeOnSim').text(formatTimeSlider($(this).val(), true));
             }
@@ -217,7 +217,7 @@ using System.Xml.Serialization;
 
         _time += "" - UTC "" + date.toISOString().substr(11, 8);
 
-        var utc_value = date.getTime() / 1000;
+        var utc_value = ((date.getTime() / 1000) % 86400 + 86400) % 86400;
 
         if (send) sendXPSetValue(""sim/time/zulu_time_sec"", utc_value);
 
@@ -229,10 +229,11 @@ using System.Xml.Serialization;
 
         selectedAircraft = $(""#aircraftSelector"").dxLookup(""instance"").getDataSource().items().find(x => x.Id == e.value)");
             // The chosen Id goes into localStorage under selectedAircraftId, which stores it as a
-            // string, and it is read back with parseInt on the next load.
+            // string, and it is read back with parseInt on the next load; an empty choice stores
+            // nothing.
             WriteLiteral(@";
 
-        localStorage.setItem(""selectedAircraftId"", parseInt(selectedAircraft.Id));
+        if (selectedAircraft) localStorage.setItem(""selectedAircraftId"", parseInt(selectedAircraft.Id));
     }
 
     function newPositionSelected(e) {
@@ -240,7 +241,7 @@ using System.Xml.Serialization;
 
         selectedPosition = $(""#positionSelector"").dxLookup(""instance"").getDataSource().items().find(x => x.Id == e.value);
 
-        localStorage.setItem(""selectedPositionId"", parseInt(selectedPosition.Id));
+        if (selectedPosition) localStorage.setItem(""selectedPositionId"", parseInt(selectedPosition.Id));
 
         //$('.planeOnSim').text(e.addedItems[0].Name);
     }

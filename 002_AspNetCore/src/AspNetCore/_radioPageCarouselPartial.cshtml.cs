@@ -63,7 +63,7 @@ namespace AspNetCore
                     <div class=""card-body customize"" style=""padding: .5rem;"">                        
                         <div class=""row"">
                             <div class=""col text-center radio-sel"" style=""max-width:90px;"">
-                                <input id=""radio_mode"" class=""preset1"" type=""range"" data-width=""75"" data-height=""75"" data-angleOffset=""270"" data-angleRange=""180"" data-labels=""COM,NAV,ADF"" />
+                                <input id=""radio_mode"" class=""preset1"" type=""range"" data-width=""75"" data-height=""75"" data-angleOffset=""270"" data-angleRange=""180"" data-labels=""COM,NAV,ADF,DME"" />
                             </div>
                             <div class=""col text-center"" style=""max-width:70px;"">
                                 <label class=""col-form-label float-right"">ATC</label>
@@ -181,8 +181,7 @@ namespace AspNetCore
     }
 ");
             // This handler hides every .radio group and then shows the one that matches the knob.
-            // The DME card also carries .radio, so it stays hidden unless the value is 3, while
-            // the knob's labels cover only COM, NAV and ADF.
+            // The DME card also carries .radio, so it shows only at the knob's fourth position (3).
             WriteLiteral(@"
     //Radio mode for mini-panel
     var radio_mode;

@@ -122,8 +122,8 @@ namespace AspNetCore
 
     function setXPDay() {
         var days = stored_data[""sim/time/local_date_days""];
-        if (days) {
-            var doy = addDays(new Date(new Date().getFullYear() + '-01-01'), days);
+        if (days != undefined) {
+            var doy = addDays(new Date(new Date().getFullYear(), 0, 1), days);
 
             //console.log(days, doy);
 
@@ -135,7 +135,7 @@ namespace AspNetCore
         var start = new Date(now.getFullYear(), 0, 0);
         var diff = now - start;
         var oneDay = 1000 * 60 * 60 * 24;
-        var day = Math.floor(diff / oneDay);
+        var day = Math.round(diff / oneDay); // a daylight-saving change leaves the difference an hour off whole days
         
         return day-1;
     }
@@ -143,7 +143,7 @@ namespace AspNetCore
     function dateBox_valueChanged(data) {       
         var days = stored_data[""sim/time/local_date_days""];
         var day = dayOfYear(new ");
-            WriteLiteral("Date(data.value));\r\n\r\n        if (days && days != day) {\r\n           \r\n            console.log(\'Day of year: \' + day);\r\n\r\n            sendXPSetValue(\"sim/time/local_date_days\", day);\r\n        }\r\n    }\r\n</script>");
+            WriteLiteral("Date(data.value));\r\n\r\n        if (days != undefined && days != day) {\r\n           \r\n            console.log(\'Day of year: \' + day);\r\n\r\n            sendXPSetValue(\"sim/time/local_date_days\", day);\r\n        }\r\n    }\r\n</script>");
         }
         #pragma warning restore 1998
         [global::Microsoft.AspNetCore.Mvc.Razor.Internal.RazorInjectAttribute]

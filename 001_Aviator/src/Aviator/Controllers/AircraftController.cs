@@ -106,8 +106,8 @@ namespace Aviator.Controllers
             catch (System.Exception x)
             {
                 AviatorLogger.LogException(x, "AircraftController UpdateAircraft", "ERROR");
+                return BadRequest(x.Message);
             }
-            return null;
         }
     }
 }

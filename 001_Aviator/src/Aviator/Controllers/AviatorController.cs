@@ -24,13 +24,13 @@ namespace Aviator.Controllers
             // the existing plane.png is left as it is.
             if (System.IO.File.Exists(xplane_icon))
             {
-                // File.Copy without overwrite throws if the target exists, so the old icon is
-                // removed first.
+                // The old icon is removed first; the copy still overwrites one that another
+                // request wrote in between.
                 if (System.IO.File.Exists(aviator_icon))
                 {
                     System.IO.File.Delete(aviator_icon);
                 }
-                System.IO.File.Copy(xplane_icon, aviator_icon);
+                System.IO.File.Copy(xplane_icon, aviator_icon, true);
                 AviatorLogger.Log("AviatorController Index plane icon set from " + xplane_icon, "INFO");
             }
             else if (System.IO.File.Exists(default_icon))
@@ -39,7 +39,7 @@ namespace Aviator.Controllers
                 {
                     System.IO.File.Delete(aviator_icon);
                 }
-                System.IO.File.Copy(default_icon, aviator_icon);
+                System.IO.File.Copy(default_icon, aviator_icon, true);
                 AviatorLogger.Log("AviatorController Index plane icon set from " + default_icon, "INFO");
             }
             else

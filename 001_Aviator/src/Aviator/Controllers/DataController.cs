@@ -310,8 +310,8 @@ namespace Aviator.Controllers
         [HttpGet, HttpPost, HttpDelete]
         public void PlaneDeleteView(string id = null)
         {
-            // extract the view key from the posted form
-            string key = (string)Request.Form["key"];
+            // extract the view key from the posted form, or from the id of a request without one
+            string key = Request.HasFormContentType ? (string)Request.Form["key"] : id;
             XPlaneConnector.XPInterface.ThisPlaneViewsAdd(key, true);
         }
 

@@ -57,11 +57,13 @@ namespace Aviator.Controllers
                     using (Models.aviatorContext dc = new Models.aviatorContext())
                     {
                         var xv = dc.Aircraft.Where(a => a.AcfFile == data).FirstOrDefault();
-                        // FirstOrDefault gives null when no aircraft matches, and reading Id then
-                        // throws into the outer catch, which skips selection and goes to the
-                        // Aviator page.
-                        aviator_info_index = xv.Id;
-                        AviatorLogger.Log("Plane selected by aviator.info " + xv.Id + " " + xv.AcfFile, "INFO");
+                        // FirstOrDefault gives null when no aircraft matches; the index then
+                        // stays -1 and the selection below goes on.
+                        if (xv != null)
+                        {
+                            aviator_info_index = xv.Id;
+                            AviatorLogger.Log("Plane selected by aviator.info " + xv.Id + " " + xv.AcfFile, "INFO");
+                        }
                     }
                 }
                 /* 3. we are called by activation of acfn (direct from FWL) ! */

@@ -122,12 +122,12 @@ namespace Aviator.Controllers
             }
             AviatorLogger.Log("PaymentStatus response: " + requestResponse, "INFO");
 
-            string requestStatus = d["st"];
+            string requestStatus = d.GetValueOrDefault("st", "");
             if (requestStatus.ToLower() == "completed")
             {
                 string installationId = AviatorConfig.getSetting("AVIATOR", "INSTALLATIONID", "");
                 string productId = AviatorConfig.getSetting("AVIATOR", "PRODUCTID", "");
-                string cm = d["cm"];
+                string cm = d.GetValueOrDefault("cm");
                 if (cm == productId)
                 {
                     return RedirectToAction("DonateConfirmation");

@@ -41,9 +41,8 @@ namespace Aviator.Controllers
             catch (Exception e)
             {
                 AviatorLogger.LogException(e, "PositionsController GetPositionsList", "ERROR");
+                return BadRequest(e.Message);
             }
-
-            return null;
         }
         [HttpPut]
         public IActionResult UpdatePosition(int key, string values)

@@ -113,7 +113,7 @@ namespace Aviator.Models
                     if (File.Exists(_db)) {
                         break;
                     } else {
-                        _path = System.IO.Directory.GetParent(_path).FullName;
+                        _path = (System.IO.Directory.GetParent(_path) ?? throw new System.IO.FileNotFoundException("aviator_master.db not found in a Data folder above the executable", "aviator_master.db")).FullName;
                         _db = Path.Combine(_path, "Data", "aviator_master.db");
                     }
                 }
