@@ -294,6 +294,7 @@ namespace Aviator
                         var pfxtarget = Path.Combine(targetfolder, foldername);
                         if (!Directory.Exists(pfxtarget) || AviatorLogger.updateStatus() > 0)
                         {
+                            var created = !Directory.Exists(pfxtarget);
                             try
                             {
                                 DirectoryCopy(pfxModelFolder, pfxtarget, true);
@@ -303,7 +304,7 @@ namespace Aviator
                                 AviatorLogger.LogException(ex, "CheckPresets PFX " + pfxtarget);
                             }
 
-                            if (AviatorLogger.updateStatus() == 0 && Directory.Exists(pfxtarget))
+                            if (created && Directory.Exists(pfxtarget))
                             {
                                 AviatorLogger.Log("PFX ACF preset created for " + pfxtarget, "INFO");
                             }
@@ -352,6 +353,7 @@ namespace Aviator
                         }
                         else if (!Directory.Exists(target) || AviatorLogger.updateStatus() > 0)
                         {
+                            var created = !Directory.Exists(target);
                             try
                             {
                                 DirectoryCopy(ModelFolder, target, true);
@@ -360,7 +362,7 @@ namespace Aviator
                                 AviatorLogger.LogException(ex, "CheckPresets " + target);
                             }
 
-                            if (AviatorLogger.updateStatus() == 0 && Directory.Exists(target))
+                            if (created && Directory.Exists(target))
                             {
                                 AviatorLogger.Log("ACF preset created for " + target, "INFO");
                             }
