@@ -10,7 +10,7 @@ namespace AviatorServer.Tests;
 public class ServerProcess : IDisposable
 {
     public static readonly string Root = FindRoot();
-    public static readonly string ProjectDir = Path.Combine(Root, "002_AspNetCore", "src", "AviatorServer");
+    public static readonly string ProjectDir = Path.Combine(Root, "AviatorServer");
     public const string Url = "http://127.0.0.1:8778";
     /// <summary>The browser session's cookies (for a WebSocket of the same session).</summary>
     public readonly CookieContainer Cookies = new();

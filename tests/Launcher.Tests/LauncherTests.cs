@@ -2,14 +2,14 @@ using System.Diagnostics;
 using System.Reflection;
 using Xunit;
 
-// Jobs 21-23: the tray launcher as built (003_part), run under Mono on its own Xvfb screen and
+// The tray launcher as built (AviatorLauncher), run under Mono on its own Xvfb screen and
 // driven with xdotool; it starts the real server from Server/ beside it.
 [System.Runtime.Versioning.SupportedOSPlatform("linux")]
 public sealed class LauncherTests : IDisposable
 {
     const string Display = ":97";
     static readonly string[] Build = typeof(LauncherTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().Single(a => a.Key == "BuildOutput").Value!.Split('|');
-    static readonly string Dir = Build[0] + "003_part/src/" + Build[1] + "net48/";
+    static readonly string Dir = Build[0] + "AviatorLauncher/" + Build[1] + "net48/";
     static readonly HttpClient Http = new() { Timeout = TimeSpan.FromSeconds(5) };
     readonly Process xvfb = Process.Start("Xvfb", Display + " -screen 0 1024x768x24 -nolisten tcp")!;
     readonly string fakeBin = Directory.CreateTempSubdirectory().FullName;
