@@ -58,7 +58,7 @@ internal class AviatorClass
         notifyIcon1.Icon = icon;
         notifyIcon1.Visible = true;
         notifyIcon1.ContextMenuStrip = new ContextMenuStrip();
-        notifyIcon1.ContextMenuStrip.Items.Add("Close Aviator", null, MenuTest1_Click); 
+        notifyIcon1.ContextMenuStrip.Items.Add("Close Aviator", null, closeAviator); 
         notifyIcon1.ContextMenuStrip.Items.Add("-");
         notifyIcon1.ContextMenuStrip.Items.Add("Open Aviator in Chrome", null, openAviator);
         notifyIcon1.ContextMenuStrip.Items.Add("Open Aviator in Firefox", null, openAviator);
@@ -143,7 +143,7 @@ internal class AviatorClass
     //
     // event handler for the close menu option
     //
-    private void MenuTest1_Click(object sender, EventArgs e)
+    private void closeAviator(object sender, EventArgs e)
     {
         DialogResult shouldclose = MessageBox.Show("Are you sure you want to close Aviator?", "Warning!", MessageBoxButtons.YesNo);
 

@@ -14,7 +14,7 @@ internal class MainEntryClass
     {
         // The constructor builds the tray icon and starts the server; no form exists, so Run keeps
         // the message loop alive.
-        AviatorClass test = new AviatorClass();
+        AviatorClass aviator = new AviatorClass();
         Application.Run();
     }
 }

@@ -8,7 +8,7 @@ namespace AviatorServer.Tests;
 /// <summary>
 /// The program's start steps run in this test process on a copy of Data/, with the X-Plane
 /// stand-in of ServerProcess; the licence check runs first and finds no licence, then this
-/// process alone sets versionPro, so the pro jobs are reached from behind the check.
+/// process alone sets versionPro, so the pro pages are reached from behind the check.
 /// </summary>
 public class ProHost
 {
