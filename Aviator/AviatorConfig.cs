@@ -271,7 +271,7 @@ namespace Aviator
         {
 
             AviatorLogger.Log("Checking presets", "INFO");
-            var logbook_path = Path.GetDirectoryName(AviatorLogger.log_path);
+            var datafolder = Path.GetDirectoryName(AviatorLogger.log_path);
             var targetfolder = Path.Combine(Path.GetDirectoryName(AviatorLogger.log_path), "acf");
             var presetsfolder = Path.Combine(Path.GetDirectoryName(AviatorLogger.log_path), "presets");
             var pfxfolder = Path.Combine(Path.GetDirectoryName(AviatorLogger.log_path), "pfx");
@@ -384,24 +384,24 @@ namespace Aviator
             }
 
             // Preset del Weather System
-            if (!File.Exists(Path.Combine(logbook_path, "weather.data")) || AviatorLogger.updateStatus() > 0)
+            if (!File.Exists(Path.Combine(datafolder, "weather.data")) || AviatorLogger.updateStatus() > 0)
             {
                 try
                 {
 
                     if (AviatorLogger.updateStatus() > 0)
                     {
-                        if (File.Exists(Path.Combine(logbook_path, "weather.bak")))
+                        if (File.Exists(Path.Combine(datafolder, "weather.bak")))
                         {
-                            File.Delete(Path.Combine(logbook_path, "weather.bak"));
+                            File.Delete(Path.Combine(datafolder, "weather.bak"));
                         }
-                        if (File.Exists(Path.Combine(logbook_path, "weather.data")))
+                        if (File.Exists(Path.Combine(datafolder, "weather.data")))
                         {
-                            File.Move(Path.Combine(logbook_path, "weather.data"), Path.Combine(logbook_path, "weather.bak"));
+                            File.Move(Path.Combine(datafolder, "weather.data"), Path.Combine(datafolder, "weather.bak"));
                         }
                     }
 
-                    File.Copy(Path.Combine(presetsfolder, "weather.data"), Path.Combine(logbook_path, "weather.data"));
+                    File.Copy(Path.Combine(presetsfolder, "weather.data"), Path.Combine(datafolder, "weather.data"));
                     AviatorLogger.Log("weather.data preset created.", "INFO");
                 } catch (Exception ex)
                 {
@@ -415,23 +415,23 @@ namespace Aviator
 
 
             // Ajustes de la pantalla de aviacion
-            if (!File.Exists(Path.Combine(logbook_path, "xpviews.data")) || AviatorLogger.updateStatus() > 0)
+            if (!File.Exists(Path.Combine(datafolder, "xpviews.data")) || AviatorLogger.updateStatus() > 0)
             {
                 try
                 {
                     if (AviatorLogger.updateStatus() > 0)
                     {
-                        if (File.Exists(Path.Combine(logbook_path, "xpviews.bak")))
+                        if (File.Exists(Path.Combine(datafolder, "xpviews.bak")))
                         {
-                            File.Delete(Path.Combine(logbook_path, "xpviews.bak"));
+                            File.Delete(Path.Combine(datafolder, "xpviews.bak"));
                         }
-                        if (File.Exists(Path.Combine(logbook_path, "xpviews.data")))
+                        if (File.Exists(Path.Combine(datafolder, "xpviews.data")))
                         {
-                            File.Move(Path.Combine(logbook_path, "xpviews.data"), Path.Combine(logbook_path, "xpviews.bak"));
+                            File.Move(Path.Combine(datafolder, "xpviews.data"), Path.Combine(datafolder, "xpviews.bak"));
                         }
                     }
 
-                    File.Copy(Path.Combine(presetsfolder, "xpviews.data"), Path.Combine(logbook_path, "xpviews.data"));
+                    File.Copy(Path.Combine(presetsfolder, "xpviews.data"), Path.Combine(datafolder, "xpviews.data"));
                     AviatorLogger.Log("xpviews.data preset created.", "INFO");
 
                 } catch (Exception ex)
@@ -445,24 +445,24 @@ namespace Aviator
             }
 
             // MUsic preset for Cockpit sounds
-            if (!File.Exists(Path.Combine(logbook_path, "music.data")) || AviatorLogger.updateStatus() > 0)
+            if (!File.Exists(Path.Combine(datafolder, "music.data")) || AviatorLogger.updateStatus() > 0)
             {
                 try
                 {
 
                     if (AviatorLogger.updateStatus() > 0)
                     {
-                        if (File.Exists(Path.Combine(logbook_path, "music.bak")))
+                        if (File.Exists(Path.Combine(datafolder, "music.bak")))
                         {
-                            File.Delete(Path.Combine(logbook_path, "music.bak"));
+                            File.Delete(Path.Combine(datafolder, "music.bak"));
                         }
-                        if (File.Exists(Path.Combine(logbook_path, "music.data")))
+                        if (File.Exists(Path.Combine(datafolder, "music.data")))
                         {
-                            File.Move(Path.Combine(logbook_path, "music.data"), Path.Combine(logbook_path, "music.bak"));
+                            File.Move(Path.Combine(datafolder, "music.data"), Path.Combine(datafolder, "music.bak"));
                         }
                     }
 
-                    File.Copy(Path.Combine(presetsfolder, "music.data"), Path.Combine(logbook_path, "music.data"));
+                    File.Copy(Path.Combine(presetsfolder, "music.data"), Path.Combine(datafolder, "music.data"));
                     AviatorLogger.Log("music.data preset created.", "INFO");
                 } catch (Exception ex)
                 {
@@ -475,24 +475,24 @@ namespace Aviator
             }
 
             // Maps preset
-            if (!File.Exists(Path.Combine(logbook_path, "maps.data")) || AviatorLogger.updateStatus() > 0)
+            if (!File.Exists(Path.Combine(datafolder, "maps.data")) || AviatorLogger.updateStatus() > 0)
             {
                 try
                 {
 
                     if (AviatorLogger.updateStatus() > 0)
                     {
-                        if (File.Exists(Path.Combine(logbook_path, "maps.bak")))
+                        if (File.Exists(Path.Combine(datafolder, "maps.bak")))
                         {
-                            File.Delete(Path.Combine(logbook_path, "maps.bak"));
+                            File.Delete(Path.Combine(datafolder, "maps.bak"));
                         }
-                        if (File.Exists(Path.Combine(logbook_path, "maps.data")))
+                        if (File.Exists(Path.Combine(datafolder, "maps.data")))
                         {
-                            File.Move(Path.Combine(logbook_path, "maps.data"), Path.Combine(logbook_path, "maps.bak"));
+                            File.Move(Path.Combine(datafolder, "maps.data"), Path.Combine(datafolder, "maps.bak"));
                         }
                     }
 
-                    File.Copy(Path.Combine(presetsfolder, "maps.data"), Path.Combine(logbook_path, "maps.data"));
+                    File.Copy(Path.Combine(presetsfolder, "maps.data"), Path.Combine(datafolder, "maps.data"));
                     AviatorLogger.Log("maps.data preset created.", "INFO");
 
                 }
@@ -514,8 +514,8 @@ namespace Aviator
         public static void GetMaps()
         {
             AviatorLogger.Log("GetMaps initialization", "INFO");
-            string logbook_path = Path.GetDirectoryName(AviatorLogger.log_path);
-            string mapsfilepath = Path.Combine(logbook_path, "maps.data");
+            string datafolder = Path.GetDirectoryName(AviatorLogger.log_path);
+            string mapsfilepath = Path.Combine(datafolder, "maps.data");
             string strmapsconfig = string.Empty;
             if (File.Exists(mapsfilepath))
             {

@@ -8,17 +8,17 @@ namespace Aviator
     {
         public static void midPoint(double lat1, double lon1, double lat2, double lon2, out double lat3_OUT, out double lon3_OUT)
         {
-            double lon = ConvertToRadians(lon2 -lon1);
+            double dLon = ConvertToRadians(lon2 -lon1);
             lat1 = ConvertToRadians(lat1);
             lat2 = ConvertToRadians(lat2);
             lon1 = ConvertToRadians(lon1);
 
-            double Bx = Math.Cos(lat2) * Math.Cos(lon);
-            double By = Math.Cos(lat2) * Math.Sin(lon);
-            double lat = Math.Atan2(Math.Sin(lat1) + Math.Sin(lat2), Math.Sqrt((Math.Cos(lat1) + Bx) * (Math.Cos(lat1) + Bx) + By * By));
+            double Bx = Math.Cos(lat2) * Math.Cos(dLon);
+            double By = Math.Cos(lat2) * Math.Sin(dLon);
+            double lat3 = Math.Atan2(Math.Sin(lat1) + Math.Sin(lat2), Math.Sqrt((Math.Cos(lat1) + Bx) * (Math.Cos(lat1) + Bx) + By * By));
             double lon3 = lon1 + Math.Atan2(By, Math.Cos(lat1) + Bx);
 
-            lat3_OUT = ConvertRadiansToDegrees(lat);
+            lat3_OUT = ConvertRadiansToDegrees(lat3);
             lon3_OUT = ConvertRadiansToDegrees(lon3);
         }
 
@@ -29,8 +29,7 @@ namespace Aviator
 
         public static double ConvertRadiansToDegrees(double radians)
         {
-            double degrees = (180.0 / Math.PI) * radians;
-            return (degrees);
+            return (180.0 / Math.PI) * radians;
         }
 
 

@@ -222,15 +222,13 @@ namespace Aviator
 
         public static IWebHost BuildWebHost(string[] args)
         {
-			IWebHost bh =  WebHost.CreateDefaultBuilder(args)
+			return WebHost.CreateDefaultBuilder(args)
 			.UseKestrel()
 			.UseContentRoot(AviatorConfig.WorkingDirectory)
 			.UseIISIntegration()
 			.UseStartup<Startup>()
 			.UseUrls(url)
 			.Build();
-
-            return bh;
         }
 
 

@@ -325,7 +325,7 @@ namespace Aviator
             }
         }
 
-        private static async Task Acceptor(HttpContext hc, Func<Task> n)
+        private static async Task Acceptor(HttpContext hc, Func<Task> next)
         {
             try
             {
@@ -344,8 +344,8 @@ namespace Aviator
 
                 var keyAviator_Session = hc.Session.GetString("Aviator_Session");
 
-                var h = new SocketHandler(socket, hc);
-                await h.EchoLoop();
+                var handler = new SocketHandler(socket, hc);
+                await handler.EchoLoop();
                 Thread.Sleep(0);
             }
             catch (Exception e)

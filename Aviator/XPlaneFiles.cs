@@ -348,7 +348,6 @@ namespace Aviator
                                 }
                                 recordToAdd.Name = name;
                                 recordToAdd.Runway = items[10];
-                                recordToAdd.Name = name;
                                 break;
                         }
                         ExternalDataContext.EarthNav.Add(recordToAdd);
@@ -511,10 +510,10 @@ namespace Aviator
                         // to store metres, rounded to two places.
                         runway.TotalLength = Math.Round(GeoUtils.distance(runway.LatitudeA.Value, runway.LongitudeA.Value, runway.LatitudeB.Value, runway.LongitudeB.Value, 'K') * 1000, 2);
                         ExternalDataContext.Runways.Add(runway);
-                        Tuple<double, double> varTuple2 = new Tuple<double, double>(runway.LatitudeA.Value, runway.LongitudeA.Value);
-                        icaoboundaries.Add(varTuple2);
-                        varTuple2 = new Tuple<double, double>(runway.LatitudeB.Value, runway.LongitudeB.Value);
-                        icaoboundaries.Add(varTuple2);
+                        Tuple<double, double> runwayEnd = new Tuple<double, double>(runway.LatitudeA.Value, runway.LongitudeA.Value);
+                        icaoboundaries.Add(runwayEnd);
+                        runwayEnd = new Tuple<double, double>(runway.LatitudeB.Value, runway.LongitudeB.Value);
+                        icaoboundaries.Add(runwayEnd);
                         // When no datum was given, the airport position falls back to the midpoint
                         // of its first runway, because later runways find the coordinates already
                         // set.
@@ -539,8 +538,8 @@ namespace Aviator
                         if (line.IndexOf("111 ") == 0 || line.IndexOf("113 ") == 0)
                         {
                             string[] items2 = line.Split(" ", StringSplitOptions.RemoveEmptyEntries);
-                            Tuple<double, double> varTuple = new Tuple<double, double>(Convert.ToDouble(items2[1], CultureInfo.GetCultureInfo("en-US")), Convert.ToDouble(items2[2], CultureInfo.GetCultureInfo("en-US")));
-                            boundaries.Add(varTuple);
+                            Tuple<double, double> boundaryPoint = new Tuple<double, double>(Convert.ToDouble(items2[1], CultureInfo.GetCultureInfo("en-US")), Convert.ToDouble(items2[2], CultureInfo.GetCultureInfo("en-US")));
+                            boundaries.Add(boundaryPoint);
                             if (boundariesfound && line.IndexOf("113 ") == 0)
                             {
                                 boundariesfound = false;
@@ -569,8 +568,8 @@ namespace Aviator
                                 }
                                 name += items2[j];
                             }
-                            Tuple<int, string> varTuple = new Tuple<int, string>(Convert.ToInt32(items2[1], CultureInfo.GetCultureInfo("en-US")), name);
-                            frequencies.Add(varTuple);
+                            Tuple<int, string> frequency = new Tuple<int, string>(Convert.ToInt32(items2[1], CultureInfo.GetCultureInfo("en-US")), name);
+                            frequencies.Add(frequency);
                         }
 
                     }
@@ -822,8 +821,7 @@ namespace Aviator
             string s = Array.Find(acf, element => element.StartsWith(key, StringComparison.Ordinal));
             if (!string.IsNullOrEmpty(s))
             {
-                string value = s.Substring(key.Length, s.Length - key.Length);
-                return (value);
+                return s.Substring(key.Length, s.Length - key.Length);
             }
             return defaultValue;
         }
@@ -986,8 +984,8 @@ namespace Aviator
                     // The version number is the text before the space that precedes "version" on
                     // line two. For example "1100 Version" gives 1100. If "version" is not found,
                     // Substring fails and the outer catch returns the route without a version.
-                    var index1 = fms[1].ToLower().IndexOf("version");
-                    var fmsVersion = Convert.ToInt32(fms[1].Substring(0, index1 - 1), CultureInfo.GetCultureInfo("en-US"));
+                    var versionIndex = fms[1].ToLower().IndexOf("version");
+                    var fmsVersion = Convert.ToInt32(fms[1].Substring(0, versionIndex - 1), CultureInfo.GetCultureInfo("en-US"));
                     route.oversion = fmsVersion;
                     route.departure = string.Empty;
                     route.destination = string.Empty;
@@ -1118,7 +1116,7 @@ namespace Aviator
                             dynamic metadata = new ExpandoObject();
                             metadata.airport = ExternalDataContext.Airports.Where(a => a.Icao == id).FirstOrDefault();
                             metadata.runways = ExternalDataContext.Runways.Where(a => a.Airport == id).ToArray();
-                            metadata.ils = ExternalDataContext.EarthNav.Where(a => a.Airport == id && a.RowCode == (int)4).ToArray();
+                            metadata.ils = ExternalDataContext.EarthNav.Where(a => a.Airport == id && a.RowCode == 4).ToArray();
 
                             waypoint.metadata = metadata;
                         }

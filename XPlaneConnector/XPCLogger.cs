@@ -71,18 +71,18 @@ namespace XPlaneConnector
         public void LogException(Exception ex, string module, string type = "ERROR")
         {
             // Log the exception
-            string type_str = "[" + module + "  Exception]: " + ex.Message;
-            Log(type_str, type);
+            string logEntry = "[" + module + "  Exception]: " + ex.Message;
+            Log(logEntry, type);
             // Log StackTrace
-            type_str = "[" + module + "  StackTrace]: " + ex.StackTrace;
-            Log(type_str, type);
+            logEntry = "[" + module + "  StackTrace]: " + ex.StackTrace;
+            Log(logEntry, type);
             // Log InnerException if exists
             if (ex.InnerException != null)
             {
-                type_str = "[" + module + "  InnerException]: " + ex.InnerException.Message;
-                Log(type_str, type);
-                type_str = "[" + module + "  InnerException StackTrace]: " + ex.InnerException.StackTrace;
-                Log(type_str, type);
+                logEntry = "[" + module + "  InnerException]: " + ex.InnerException.Message;
+                Log(logEntry, type);
+                logEntry = "[" + module + "  InnerException StackTrace]: " + ex.InnerException.StackTrace;
+                Log(logEntry, type);
             }
         }
 

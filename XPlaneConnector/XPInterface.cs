@@ -474,10 +474,10 @@ namespace XPlaneConnector
                         // on air timer
                         if (onAirFrom != DateTime.MinValue)
                         {
-                            DateTime onGrounTo = onAirTo;
-                            if (onGrounTo == DateTime.MinValue) onGrounTo = DateTime.Now;
+                            DateTime onAirUntil = onAirTo;
+                            if (onAirUntil == DateTime.MinValue) onAirUntil = DateTime.Now;
 
-                            var diff = onGrounTo - onAirFrom;
+                            var diff = onAirUntil - onAirFrom;
                             // The value is written with the current culture's decimal separator.
                             SetAviatorDataRef("aviator/toa", diff.TotalSeconds.ToString());
                         }
@@ -575,19 +575,19 @@ namespace XPlaneConnector
         {
             using (var context = new aviatorContext())
             {
-                Aircraft ap = context.Aircraft.First(a => a.Id == acf_id);
+                Aircraft acft = context.Aircraft.First(a => a.Id == acf_id);
 
                 // Extract plane file with folder 
-                int filePos = (ap.AcfFile.IndexOf(System.IO.Path.DirectorySeparatorChar + "Aircraft" + System.IO.Path.DirectorySeparatorChar) + 1);
-                int fileLength = ap.AcfFile.Length - filePos;
-                string final_file = ap.AcfFile.Substring(filePos, fileLength);
+                int filePos = (acft.AcfFile.IndexOf(System.IO.Path.DirectorySeparatorChar + "Aircraft" + System.IO.Path.DirectorySeparatorChar) + 1);
+                int fileLength = acft.AcfFile.Length - filePos;
+                string final_file = acft.AcfFile.Substring(filePos, fileLength);
 
                 // Send command
-                connector.ACFN(final_file, (int)ap.Livery.Value);
+                connector.ACFN(final_file, (int)acft.Livery.Value);
 
                 // set AviatorDataRef to inform UI
-                SetAviatorDataRef("aviator/aircraft/acfn", ap.Id.ToString());
-                SetAviatorDataRef("aviator/aircraft/acfn_name", ap.Name);
+                SetAviatorDataRef("aviator/aircraft/acfn", acft.Id.ToString());
+                SetAviatorDataRef("aviator/aircraft/acfn_name", acft.Name);
                 // Setting the flag to "1" lets the next new-flight check know the plane came from
                 // here, so the aircraft details are kept.
                 SetAviatorDataRef("aviator/aircraft/acfn_flag", "1");
@@ -634,7 +634,7 @@ namespace XPlaneConnector
             double lon = data["sim/flightmodel/position/longitude"].Value;
             double ele = data["sim/flightmodel/position/elevation"].Value;
             // mag_psi is stored as Psi and passed back to PREL unchanged.
-            double hdt = data["sim/flightmodel/position/mag_psi"].Value;
+            double psi = data["sim/flightmodel/position/mag_psi"].Value;
             double tas = data["sim/flightmodel/position/true_airspeed"].Value;
 
             using (var context = new aviatorContext())
@@ -645,7 +645,7 @@ namespace XPlaneConnector
                 np.Latitude = lat;
                 np.Longitude = lon;
                 np.Elevation = ele;
-                np.Psi = hdt;
+                np.Psi = psi;
                 np.Speed = tas;
                 np.TypeStart = 6;
 
@@ -709,7 +709,7 @@ namespace XPlaneConnector
             }
         }
 
-        public static void SetCurrentAircrat(Aircraft acf)
+        public static void SetCurrentAircraft(Aircraft acf)
         {
             // The file name without extension names the local data folder, e.g.
             // "...\C172\c172.acf" gives acf\c172.
@@ -737,7 +737,7 @@ namespace XPlaneConnector
                 SetCurrentACFSwitches();
             }
 
-            AviatorLogger.Log("SetCurrentAircrat directory " + acfDir, "INFO");
+            AviatorLogger.Log("SetCurrentAircraft directory " + acfDir, "INFO");
         }
 
         /// <summary>
@@ -1281,37 +1281,29 @@ namespace XPlaneConnector
         /// </summary>
         public static void SetPlaneView(string viewName)
         {
-            dynamic objForce = GetThisPlaneViews();
-            if (objForce != null)
+            dynamic views = GetThisPlaneViews();
+            if (views != null)
             {
                 // Each view must have a name and all six head values, or the cast throws. This
                 // method has no catch.
-                foreach (dynamic force in ((System.Collections.IEnumerable)objForce).Cast<dynamic>())
+                foreach (dynamic view in ((System.Collections.IEnumerable)views).Cast<dynamic>())
                 {
-                    if (((string)force.name).ToLower() == viewName.ToLower())
+                    if (((string)view.name).ToLower() == viewName.ToLower())
                     {
-                        string s = "SetPlaneView " + (string)force.name;
-                        AviatorLogger.Log(s, "INFO");
+                        AviatorLogger.Log("SetPlaneView " + (string)view.name, "INFO");
 
-                        string dP1 = "sim/graphics/view/pilots_head_x";
-                        XPInterface.SetDataRefValue(dP1, (float)force.pilots_head_x);
-                        string dP2 = "sim/graphics/view/pilots_head_y";
-                        XPInterface.SetDataRefValue(dP2, (float)force.pilots_head_y);
-                        string dP3 = "sim/graphics/view/pilots_head_z";
-                        XPInterface.SetDataRefValue(dP3, (float)force.pilots_head_z);
-                        string dP4 = "sim/graphics/view/pilots_head_psi";
-                        XPInterface.SetDataRefValue(dP4, (float)force.pilots_head_psi);
-                        string dP5 = "sim/graphics/view/pilots_head_the";
-                        XPInterface.SetDataRefValue(dP5, (float)force.pilots_head_the);
-                        string dP6 = "sim/graphics/view/pilots_head_phi";
-                        XPInterface.SetDataRefValue(dP6, (float)force.pilots_head_phi);
+                        XPInterface.SetDataRefValue("sim/graphics/view/pilots_head_x", (float)view.pilots_head_x);
+                        XPInterface.SetDataRefValue("sim/graphics/view/pilots_head_y", (float)view.pilots_head_y);
+                        XPInterface.SetDataRefValue("sim/graphics/view/pilots_head_z", (float)view.pilots_head_z);
+                        XPInterface.SetDataRefValue("sim/graphics/view/pilots_head_psi", (float)view.pilots_head_psi);
+                        XPInterface.SetDataRefValue("sim/graphics/view/pilots_head_the", (float)view.pilots_head_the);
+                        XPInterface.SetDataRefValue("sim/graphics/view/pilots_head_phi", (float)view.pilots_head_phi);
 
                         return;
                     }
                 }
 
-                string s2 = "SetPlaneView VIEW NOT FOUND: " + viewName;
-                AviatorLogger.Log(s2, "INFO");
+                AviatorLogger.Log("SetPlaneView VIEW NOT FOUND: " + viewName, "INFO");
             }
         }
 
@@ -1349,8 +1341,7 @@ namespace XPlaneConnector
                     var lines = System.IO.File.ReadAllLines(localFile);
                     string json = string.Join("", lines.Where(l => !l.TrimStart().StartsWith("--") && !l.TrimStart().StartsWith("//")).ToArray());
 
-                    var jsonIn = JsonConvert.DeserializeObject(json);
-                    return jsonIn;
+                    return JsonConvert.DeserializeObject(json);
                 }
                 catch
                 {
@@ -1403,27 +1394,27 @@ namespace XPlaneConnector
 
                 jsonIn = JsonConvert.DeserializeObject(json);
 
-                foreach (dynamic wth in jsonIn)
+                foreach (dynamic view in jsonIn)
                 {
-                    if ((string)wth.name == view_name)
+                    if ((string)view.name == view_name)
                     {
                         // An existing view is updated in place and keeps its position in the list.
-                        wth.pilots_head_x = data["sim/graphics/view/pilots_head_x"].Value;
-                        wth.pilots_head_y = data["sim/graphics/view/pilots_head_y"].Value;
-                        wth.pilots_head_z = data["sim/graphics/view/pilots_head_z"].Value;
-                        wth.pilots_head_psi = data["sim/graphics/view/pilots_head_psi"].Value;
-                        wth.pilots_head_the = data["sim/graphics/view/pilots_head_the"].Value;
-                        wth.pilots_head_phi = data["sim/graphics/view/pilots_head_phi"].Value;
+                        view.pilots_head_x = data["sim/graphics/view/pilots_head_x"].Value;
+                        view.pilots_head_y = data["sim/graphics/view/pilots_head_y"].Value;
+                        view.pilots_head_z = data["sim/graphics/view/pilots_head_z"].Value;
+                        view.pilots_head_psi = data["sim/graphics/view/pilots_head_psi"].Value;
+                        view.pilots_head_the = data["sim/graphics/view/pilots_head_the"].Value;
+                        view.pilots_head_phi = data["sim/graphics/view/pilots_head_phi"].Value;
 
                         if (!deleteView)
                         {
-                            jsonOut.Add(wth);
+                            jsonOut.Add(view);
                             alreadyexists = true;
                         }
                     }
                     else
                     {
-                        jsonOut.Add(wth);
+                        jsonOut.Add(view);
                     }
                 }
             }

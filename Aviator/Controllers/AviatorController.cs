@@ -13,9 +13,9 @@ namespace Aviator.Controllers
         public IActionResult Index()
         {
             AviatorConfig.GetMaps();
-            string cwd = Directory.GetCurrentDirectory() + "/wwwroot/img";
-            string default_icon = Path.Combine(cwd, "default_plane.png");
-            string aviator_icon = Path.Combine(cwd, "plane.png");
+            string img_dir = Directory.GetCurrentDirectory() + "/wwwroot/img";
+            string default_icon = Path.Combine(img_dir, "default_plane.png");
+            string aviator_icon = Path.Combine(img_dir, "plane.png");
             // Used only as a folder to combine with plane.png, so it must be a path string.
             string acfDir = XPInterface.GetCurrentACFFolder();
             string xplane_icon = Path.Combine(acfDir, "plane.png");

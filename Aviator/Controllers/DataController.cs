@@ -114,7 +114,6 @@ namespace Aviator.Controllers
             if (System.IO.File.Exists(file_path))
             {
 
-                string json_list = string.Empty;
                 try
                 {
                     AviatorLogger.Log("Music stations data loaded from: " + file_path, "INFO");
@@ -403,7 +402,7 @@ namespace Aviator.Controllers
 
                 }
             }
-            catch (Exception gent) { AviatorLogger.LogException(gent, "DataController GetRouteWaypoints", "ERROR"); }
+            catch (Exception ex) { AviatorLogger.LogException(ex, "DataController GetRouteWaypoints", "ERROR"); }
             // Also reached when route.fms does not exist, so a missing route and a load failure
             // look the same to the client.
             return null;

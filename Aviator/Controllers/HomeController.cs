@@ -56,13 +56,13 @@ namespace Aviator.Controllers
                     string data = System.IO.File.ReadAllText(aviator_info).Replace("/", "\\");
                     using (Models.aviatorContext dc = new Models.aviatorContext())
                     {
-                        var xv = dc.Aircraft.Where(a => a.AcfFile == data).FirstOrDefault();
+                        var aircraft = dc.Aircraft.Where(a => a.AcfFile == data).FirstOrDefault();
                         // FirstOrDefault gives null when no aircraft matches; the index then
                         // stays -1 and the selection below goes on.
-                        if (xv != null)
+                        if (aircraft != null)
                         {
-                            aviator_info_index = xv.Id;
-                            AviatorLogger.Log("Plane selected by aviator.info " + xv.Id + " " + xv.AcfFile, "INFO");
+                            aviator_info_index = aircraft.Id;
+                            AviatorLogger.Log("Plane selected by aviator.info " + aircraft.Id + " " + aircraft.AcfFile, "INFO");
                         }
                     }
                 }
@@ -83,10 +83,10 @@ namespace Aviator.Controllers
                     {
                         // An unknown id gives null and the log line throws, ending in the catch
                         // with no aircraft set.
-                        var xv = dc.Aircraft.Where(a => a.Id == id).FirstOrDefault();
-                        AviatorLogger.Log("Plane selected by user action or ACFN " + xv.Id + " " + xv.AcfFile);
-                        XPlaneConnector.XPInterface.SetCurrentAircrat(xv);
-                        if (aviator_info_index == xv.Id) AviatorLogger.Log("FWL aviator.info plane MATCH!");
+                        var aircraft = dc.Aircraft.Where(a => a.Id == id).FirstOrDefault();
+                        AviatorLogger.Log("Plane selected by user action or ACFN " + aircraft.Id + " " + aircraft.AcfFile);
+                        XPlaneConnector.XPInterface.SetCurrentAircraft(aircraft);
+                        if (aviator_info_index == aircraft.Id) AviatorLogger.Log("FWL aviator.info plane MATCH!");
                         return RedirectToAction("Index", "Aviator");
                     }
                 }
@@ -102,7 +102,7 @@ namespace Aviator.Controllers
                 else if (acflist.Count > 0)
                 {
                     AviatorLogger.Log("Plane selected by single match " + acflist[0].Id + " " + acflist[0].AcfFile);
-                    XPlaneConnector.XPInterface.SetCurrentAircrat(acflist[0]);
+                    XPlaneConnector.XPInterface.SetCurrentAircraft(acflist[0]);
                     if (aviator_info_index == acflist[0].Id) AviatorLogger.Log("FWL aviator.info plane MATCH!");
                 }
                 else AviatorLogger.Log("GetSelectedAircraftList did not return any match");

@@ -11,7 +11,7 @@ namespace AviatorServer.Controllers
         {
             switch (id)
             {
-                case 1: //unlicensed
+                case (int)Aviator.Error.LICENSE: //unlicensed
                     TempData["error_template"] = "invalid_licenseTemplate";
                     TempData["error_message"] = Aviator.AviatorConfig.licenseReason;
                     break;
@@ -19,7 +19,7 @@ namespace AviatorServer.Controllers
                     TempData["error_template"] = "pro_licenseTemplate";
                     TempData["error_message"] = "";
                     break;
-                case 3: //MAX SESSIONS
+                case (int)Aviator.Error.RESOURCE: //MAX SESSIONS
                     TempData["error_template"] = "max_sessionTemplate";
                     TempData["error_message"] = "";
                     break;
