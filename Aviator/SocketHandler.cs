@@ -76,18 +76,18 @@ namespace Aviator
                 {
                     DateTime tempoInicio = DateTime.Now;
 
-                    foreach (XPlaneConnector.DataRefElement _var in XPlaneConnector.XPInterface.data.Values)
+                    foreach (XPlaneConnector.DataRefElement element in XPlaneConnector.XPInterface.data.Values)
                     {
                         bool enviar = false;
 
-                        if (!AviatorUserSession.userData.ContainsKey(_var.DataRef))
+                        if (!AviatorUserSession.userData.ContainsKey(element.DataRef))
                         {
-                            if (_var.ArraySize == 1)
+                            if (element.ArraySize == 1)
                             {
                                 try
                                 {
-                                    if (!AviatorUserSession.userData.ContainsKey(_var.DataRef))
-                                        AviatorUserSession.userData[_var.DataRef] = _var.Value;
+                                    if (!AviatorUserSession.userData.ContainsKey(element.DataRef))
+                                        AviatorUserSession.userData[element.DataRef] = element.Value;
                                 }
                                 catch
                                 {
@@ -98,8 +98,8 @@ namespace Aviator
                             {
                                 try
                                 {
-                                    if (!AviatorUserSession.userData.ContainsKey(_var.DataRef))
-                                        AviatorUserSession.userData[_var.DataRef] = _var.Value;
+                                    if (!AviatorUserSession.userData.ContainsKey(element.DataRef))
+                                        AviatorUserSession.userData[element.DataRef] = element.Value;
                                 }
                                 catch
                                 {
@@ -113,17 +113,17 @@ namespace Aviator
                         {
                             try
                             {
-                                if (_var.ArraySize == 1)
+                                if (element.ArraySize == 1)
                                 {
-                                    enviar = (float)AviatorUserSession.userData[_var.DataRef] != _var.Value;
+                                    enviar = (float)AviatorUserSession.userData[element.DataRef] != element.Value;
                                     if (enviar)
-                                        AviatorUserSession.userData[_var.DataRef] = _var.Value;
+                                        AviatorUserSession.userData[element.DataRef] = element.Value;
                                 }
                                 else
                                 {
-                                    enviar = Convert.ToString(AviatorUserSession.userData[_var.DataRef]) != _var.AsString();
+                                    enviar = Convert.ToString(AviatorUserSession.userData[element.DataRef]) != element.AsString();
                                     if (enviar)
-                                        AviatorUserSession.userData[_var.DataRef] = _var.AsString();
+                                        AviatorUserSession.userData[element.DataRef] = element.AsString();
                                 }
                             }
                             catch
@@ -134,7 +134,7 @@ namespace Aviator
 
                         if (enviar || AviatorUserSession.isToRefreshSession)
                         {
-                            string json = JsonConvert.SerializeObject(_var);
+                            string json = JsonConvert.SerializeObject(element);
                             ArraySegment<byte> outgoing = new ArraySegment<byte>(Encoding.ASCII.GetBytes(json), 0, json.Length);
                             socket.SendAsync(outgoing, WebSocketMessageType.Text, true, CancellationToken.None).Wait();
                         }
